@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Behaviour script with no members; attaching it has no effect.
+/// </summary>
+public class GrabObjectVR : MonoBehaviour {
+}
