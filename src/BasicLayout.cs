@@ -706,9 +706,7 @@ public class BasicLayout : MonoBehaviour
                     else if (manipulators3D["PosY"].Value2 == "Direct Mapping")
                     {
                         float directValue = float.Parse(current.arguments[manipulators3D["PosY"].Value1]);
-                        // This Direct branch starts from zstart, not ystart. Example: value 5
-                        // gives y = -1.1 + 0.5 = -0.6.
-                        y = zstart + (directValue / 10);
+                        y = ystart + (directValue / 10);
                     }
                 }
                 else
@@ -1701,7 +1699,7 @@ public class BasicLayout : MonoBehaviour
                         else if (manipulators3D["PosY"].Value2 == "Direct Mapping")
                         {
                             float directValue = float.Parse(nodes[i].arguments[manipulators3D["PosY"].Value1]);
-                            y = zstart + (directValue/10);
+                            y = ystart + (directValue/10);
                         }
                     }
                     else

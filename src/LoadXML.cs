@@ -8,6 +8,7 @@ using System.Diagnostics;
 using System.Net;
 using System.Text;
 using System.IO;
+using System.Linq;
 using WebSocketSharp;
 using UnityEngine.Networking;
 using UnityEngine.UI;
@@ -57,6 +58,8 @@ public class LoadXML : MonoBehaviour
 
     Dictionary<int, string> subscriptions = new Dictionary<int, string>();
     public int instancenumber = 102;
+    // host and port of the CPEE that the subscription, its websocket and the instance calls use
+    public string cpeeAddress = "cpee.org:9298";
 
     public List<node> nodes = new List<node>();
 
@@ -343,7 +346,7 @@ public class LoadXML : MonoBehaviour
             String key = "";
             string data = "topic=activity&events=calling,status,manipulating,failed,done&topic=position&events=change&topic=description&events=change,error&topic=state&events=change&topic=dataelements&events=change&topic=endpoints&events=change&topic=attributes&events=change&topic=transformation&events=change&topic=handlerwrapper&events=error,change&topic=handlers&events=change";
 
-            HttpWebRequest httpWReq = (HttpWebRequest)WebRequest.Create("http://cpee.org:9298/" + instancenumber + "/notifications/subscriptions/");
+            HttpWebRequest httpWReq = (HttpWebRequest)WebRequest.Create("http://" + cpeeAddress + "/" + instancenumber + "/notifications/subscriptions/");
 
 
             var encoding = new ASCIIEncoding();
@@ -371,7 +374,7 @@ public class LoadXML : MonoBehaviour
             subscriptions.Add(instancenumber, key);
         }
 
-        WebSocket ws = new WebSocket("ws://cpee.org:9298/" + instancenumber + "/notifications/subscriptions/" + subscriptions[instancenumber] + "/ws/");
+        WebSocket ws = new WebSocket("ws://" + cpeeAddress + "/" + instancenumber + "/notifications/subscriptions/" + subscriptions[instancenumber] + "/ws/");
         ws.OnMessage += (sender, e) =>
         {
             // websocket-sharp fires OnMessage on its own thread, and Unity objects must only be
@@ -389,7 +392,7 @@ public class LoadXML : MonoBehaviour
         WWWForm form = new WWWForm();
         form.AddField("info", "VRProcess");
 
-        using (UnityWebRequest www = UnityWebRequest.Post("http://cpee.org:9298", form))
+        using (UnityWebRequest www = UnityWebRequest.Post("http://" + cpeeAddress, form))
         {
             yield return www.SendWebRequest();
 
@@ -405,7 +408,7 @@ public class LoadXML : MonoBehaviour
             // If the body is not a number, TryParse sets instancenumber to 0 and the properties
             // URL and subscription then use instance 0.
             Int32.TryParse(www.downloadHandler.text, out instancenumber);
-            urlXML = "http://cpee.org:9298/" + instancenumber + "/properties/";
+            urlXML = "http://" + cpeeAddress + "/" + instancenumber + "/properties/";
 
 
             //make sure to subscripe after creation of the instance
@@ -418,7 +421,7 @@ public class LoadXML : MonoBehaviour
     //doesn't belong in this file, just for testing : sending put requests to the cpee
     void putData()
     {
-        HttpWebRequest httpWReq = (HttpWebRequest)WebRequest.Create("http://cpee.org:9298/186/properties/values/description/");
+        HttpWebRequest httpWReq = (HttpWebRequest)WebRequest.Create("http://" + cpeeAddress + "/186/properties/values/description/");
 
         string data = "content=<content><description xmlns='http://cpee.org/ns/description/1.0'>" + descriptionroot.InnerXml + "</description></content>";
 

@@ -234,11 +234,13 @@ public class MiningQuataza  : MonoBehaviour
         node startPlace, endPlace;
 
         string title2 = "Place";
-        // START and END get ids after all transitions and places. Like the pair places, they are
-        // never added to nodes and appear only as edge endpoints.
+        // START and END get ids after all transitions and places. Unlike the pair places, they are
+        // added to nodes: the layout starts its walk at START and looks for END.
         startPlace = new node(title2, uniqeID++.ToString(), "START", ":post", 0, 0, 0, null);
         string title3 = "Place";
         endPlace = new node(title3, uniqeID++.ToString(), "END", ":post", 0, 0, 0, null);
+        nodes.Add(startPlace);
+        nodes.Add(endPlace);
 
 
 

@@ -8,6 +8,10 @@ public class XES_event : MonoBehaviour
     public Dictionary<string, string> strings = new Dictionary<string, string>();
     public Dictionary<string, double> doubles = new Dictionary<string, double>();
 
+    public XES_event()
+    {
+    }
+
     public XES_event(Dictionary<string, string> strings, Dictionary<string, double> doubles)
     {
         this.strings = strings;

@@ -8,6 +8,10 @@ public class XES_trace : MonoBehaviour
     public Dictionary<string, string> strings = new Dictionary<string, string>();
     public List<XES_event> nodes = new List<XES_event>();
 
+    public XES_trace()
+    {
+    }
+
     public XES_trace(Dictionary<string, string> strings, List<XES_event> nodes)
     {
         this.strings = strings;

@@ -27,7 +27,7 @@ public class node : MonoBehaviour
 
     public GameObject gObject;
 
-    public node(string type, string id, string label, string method, int nodeBefore, int tiefe = 0, int hoehe = 0, Dictionary<string, string> arguments = null, XmlNode element = null)
+    public node(string type, string id, string label, string method, int nodeBefore = 0, int tiefe = 0, int hoehe = 0, Dictionary<string, string> arguments = null, XmlNode element = null)
     {
         this.type = type;
         this.id = id;
