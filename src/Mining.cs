@@ -189,7 +189,7 @@ public class Mining : MonoBehaviour
         List<Tuple> tupleList = new List<Tuple>();
         
 
-        node n1 = new node("Place", (uniqeID++).ToString(), "", ":post");
+        node n1 = new node("Place", (uniqeID++).ToString(), "START", ":post");
         listNodes.Add(n1);
 
         node n2 = new node("Place", (uniqeID++).ToString(), "", ":post");
