@@ -58,6 +58,8 @@ public static class Program
     {
         StandInServer server = StandInServer.Start(Path.Combine("stubs", "Server", "www"), studyLog);
         WebRequest.DefaultWebProxy = new WebProxy("http://" + server.Address);
+        // All hosts now share the proxy's connections; the code leaves some responses open.
+        ServicePointManager.DefaultConnectionLimit = 64;
         return server;
     }
 
