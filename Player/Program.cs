@@ -59,7 +59,7 @@ public static class Program
         StandInServer server = StandInServer.Start(Path.Combine("stubs", "Server", "www"), studyLog);
         WebRequest.DefaultWebProxy = new WebProxy("http://" + server.Address);
         // All hosts now share the proxy's connections; the code leaves some responses open.
-        ServicePointManager.DefaultConnectionLimit = 64;
+        ServicePointManager.DefaultConnectionLimit = 1000;
         return server;
     }
 
@@ -107,8 +107,8 @@ public static class Program
                 Find(selected[0]).GetComponent<Dropdown>().value = int.Parse(selected[1]);
                 break;
             case "axis":
-                string[] axis = rest.Split(' ');
-                Input.SetAxis(axis[0], float.Parse(axis[1], CultureInfo.InvariantCulture));
+                int last = rest.LastIndexOf(' ');
+                Input.SetAxis(rest.Substring(0, last), float.Parse(rest.Substring(last + 1), CultureInfo.InvariantCulture));
                 break;
             case "mouse":
                 string[] mouse = rest.Split(' ');
