@@ -84,6 +84,9 @@ public class MiningTests
     [Fact]
     public void HeuristicMinerDrawsWithChosenLabels()
     {
+        // The miner's id counters are static; a fresh program starts them at 0.
+        HeuristicMiner.uniqeID = 0;
+        HeuristicMiner.placeLabel = 0;
         Play.Scene("mining-heuristic");
         Play.Run("wait 0.1");
 
