@@ -95,39 +95,20 @@ namespace StubServer
                 server.AddWebSocketService<Subscription>("/" + parts[0] + "/notifications/subscriptions/" + key + "/ws");
                 Reply(e, 200, "key:" + key);
             }
-            else if (parts.Length == 4 && parts[1] == "properties" && parts[2] == "values" && parts[3] == "description" && method != "POST")
+            else if (method == "PUT" && parts.Length == 4 && parts[1] == "properties" && parts[2] == "values" && parts[3] == "description")
             {
-                if (method == "PUT")
+                string body = new StreamReader(request.InputStream, Encoding.UTF8).ReadToEnd();
+                string content = body.StartsWith("content=") ? Uri.UnescapeDataString(body.Substring(8).Replace('+', ' ')) : body;
+                lock (descriptions)
                 {
-                    string body = new StreamReader(request.InputStream, Encoding.UTF8).ReadToEnd();
-                    string content = body.StartsWith("content=") ? Uri.UnescapeDataString(body.Substring(8).Replace('+', ' ')) : body;
-                    lock (descriptions)
-                    {
-                        descriptions[parts[0]] = content;
-                    }
-                    string prefix = "/" + parts[0] + "/notifications/subscriptions/";
-                    foreach (var host in server.WebSocketServices.Hosts.Where(h => h.Path.StartsWith(prefix)))
-                    {
-                        host.Sessions.Broadcast("<event><topic>description</topic><event>change</event></event>");
-                    }
-                    Reply(e, 200, "ok");
+                    descriptions[parts[0]] = content;
                 }
-                else
+                string prefix = "/" + parts[0] + "/notifications/subscriptions/";
+                foreach (var host in server.WebSocketServices.Hosts.Where(h => h.Path.StartsWith(prefix)))
                 {
-                    string content;
-                    lock (descriptions)
-                    {
-                        descriptions.TryGetValue(parts[0], out content);
-                    }
-                    if (content == null)
-                    {
-                        Reply(e, 404, "not found");
-                    }
-                    else
-                    {
-                        Reply(e, 200, content, "text/xml");
-                    }
+                    host.Sessions.Broadcast("<event><topic>description</topic><event>change</event></event>");
                 }
+                Reply(e, 200, "ok");
             }
             else if (method == "GET")
             {
