@@ -142,12 +142,13 @@ public static class Program
 
     static string[] Assignment(string rest)
     {
-        int equals = rest.IndexOf(" = ");
+        // The line comes trimmed, so an empty value leaves "<path> =" with no space behind it.
+        int equals = (rest + " ").IndexOf(" = ");
         if (equals < 0)
         {
             throw new ArgumentException("expected <path> = <value>");
         }
-        return new[] { rest.Substring(0, equals).Trim(), rest.Substring(equals + 3) };
+        return new[] { rest.Substring(0, equals).Trim(), rest.Substring(Math.Min(equals + 3, rest.Length)) };
     }
 
     /// <summary>

@@ -76,6 +76,15 @@ public static class Scenes
         return dropdown;
     }
 
+    static question Question(string name, GameObject group, string questiontype, Answertypes answertype, string text)
+    {
+        question component = Make(name, group, false).AddComponent<question>();
+        component.questiontype = questiontype;
+        component.answertype = answertype;
+        Label("Text", component.gameObject, text);
+        return component;
+    }
+
     static GameObject Caption(string name)
     {
         GameObject axis = Make(name, null, false);
@@ -145,7 +154,7 @@ public static class Scenes
         layout.yAchse3D = Caption("YAchse");
         layout.zAchse3D = Caption("ZAchse");
 
-        GameObject error = Make("Error", canvas, false);
+        GameObject error = Make("Error", canvas);
         layout.errorUI = error;
         Label("Message", error, "Error");
         closeUI close = Make("Close", error).AddComponent<closeUI>();
@@ -192,7 +201,9 @@ public static class Scenes
     /// <summary>
     /// The study: MainCanvas with Menu_Signavio, the participant and scenario fields, the group
     /// choice, the question group "VR" (a practice question, a node-click question and a dropdown
-    /// question), their pad labels, the finish screen, and the loader that shows each model.
+    /// question) with its pad labels, the question group "Signavio" (a practice question and a
+    /// dropdown question on an editor link), the finish screen, the Quit button, and the loader
+    /// that shows each model.
     /// </summary>
     static void Study(StandInServer server)
     {
@@ -214,29 +225,27 @@ public static class Scenes
         menu.idtext3D.AddComponent<SimpleHelvetica>();
 
         GameObject group = Make("VR", canvas);
-        question practice = Make("Practice", group, false).AddComponent<question>();
-        practice.questiontype = "Unity";
-        practice.answertype = Answertypes.None;
-        Label("Text", practice.gameObject, "Practice: look at the model, then press Next");
-        question click = Make("ClickQuestion", group, false).AddComponent<question>();
-        click.questiontype = "Unity";
-        click.answertype = Answertypes.Click;
-        Label("Text", click.gameObject, "Click the activity that is asked for");
-        question choice = Make("DropDownQuestion", group, false).AddComponent<question>();
-        choice.questiontype = "Unity";
-        choice.answertype = Answertypes.DropDown;
-        Label("Text", choice.gameObject, "Choose the activity that is asked for");
+        Question("Practice", group, "Unity", Answertypes.None, "Practice: look at the model, then press Next");
+        Question("ClickQuestion", group, "Unity", Answertypes.Click, "Click the activity that is asked for");
+        question choice = Question("DropDownQuestion", group, "Unity", Answertypes.DropDown, "Choose the activity that is asked for");
         choice.answerObject = Dropdown("Answer", choice.gameObject, "A", "B", "C", "D").gameObject;
+
+        GameObject signavio = Make("Signavio", canvas);
+        Question("Practice", signavio, "Signavio", Answertypes.None, "Practice: look at the solution in the editor, then press Next");
+        question signavioChoice = Question("DropDownQuestion", signavio, "Signavio", Answertypes.DropDown, "Open the model with the URL button and choose the activity that is asked for");
+        signavioChoice.answerObject = Dropdown("Answer", signavioChoice.gameObject, "A", "B", "C", "D").gameObject;
 
         menu.gruppenauswahl = Make("Gruppenauswahl", canvas);
         menu.VRGruppe = group;
         Button("VRGroup", menu.gruppenauswahl, delegate { menu.setActiveGroupe(group); });
+        Button("SignavioGroup", menu.gruppenauswahl, delegate { menu.setActiveGroupe(signavio); });
         menu.VRFragenGruppeText = Make("VRFragenGruppeText");
         for (int i = 0; i < group.transform.childCount; i++)
         {
             Make("Frage " + i, menu.VRFragenGruppeText, false).AddComponent<SimpleHelvetica>().Text = "Frage " + (i + 1);
         }
         Button("Next", canvas, menu.nextPage1);
+        Button("Quit", canvas, menu.quitApp);
         menu.finishedGruppe = Label("Finished", canvas, "Thank you", false).gameObject;
     }
 

@@ -1,5 +1,6 @@
 // Tests the study scene: session setup and its guards, answering by node click and dropdown up to
-// the finish screen, and the log line written for each attempt.
+// the finish screen, the log line written for each attempt, and the Signavio group's editor links.
+using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -142,5 +143,44 @@ public class StudyTests
         float first = float.Parse(right.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
         float second = float.Parse(wrong.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
         Assert.True(first > 0f && second > first);
+    }
+
+    [Fact]
+    public void SignavioGroupOpensEditorLinksAndLogsItsMode()
+    {
+        Play.Scene("study");
+        int logged = LogLines().Length;
+        TextWriter console = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            Play.Run("type MainCanvas/UserID = 9", "click MainCanvas/SetID", "key Alpha3",
+                "click MainCanvas/Gruppenauswahl/SignavioGroup", "click MainCanvas/Next", "click MainCanvas/URLButton");
+            Assert.True(Active("MainCanvas/URLButton"));
+            // Scenario 3 expects D; A is refused.
+            Play.Run("click MainCanvas/Next");
+            Assert.True(Active("MainCanvas/ErrorMessage"));
+            Assert.True(Active("MainCanvas/Signavio/DropDownQuestion"));
+            Play.Run("select MainCanvas/Signavio/DropDownQuestion/Answer = 3", "click MainCanvas/Next", "wait 0.1");
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.True(Active("MainCanvas/Finished"));
+        string[] opened = output.ToString().Split('\n').Where(line => line.StartsWith("OpenURL: ")).ToArray();
+        Assert.Equal(new[]
+        {
+            "OpenURL: https://academic.signavio.com/p/editor?id=95b99a7f6ac34aabb62e8f321803d2ab",
+            "OpenURL: https://academic.signavio.com/p/editor?id=2041c81b956946a481e5a22b325ba096",
+            "OpenURL: https://academic.signavio.com/p/editor?id=2041c81b956946a481e5a22b325ba096",
+        }, opened);
+        string[] lines = LogLines().Skip(logged).ToArray();
+        Assert.Equal(new[] { "Right Answer", "Wrong Answer", "Right Answer" },
+            lines.Select(line => Regex.Match(line, @"action=(.*) time=\S+ mode=Signavio$").Groups[1].Value));
+
+        Play.Run("click MainCanvas/Quit");
+        Assert.True(Engine.QuitRequested);
     }
 }

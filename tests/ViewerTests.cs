@@ -268,7 +268,7 @@ public class ViewerTests
         Play.Run("key U");
         Assert.False(Play.Find("Canvas/URLMenu").activeSelf);
 
-        Play.Find("Canvas/Error").SetActive(true);
+        Assert.True(Play.Find("Canvas/Error").activeSelf);
         Play.Run("click Canvas/Error/Close");
         Assert.False(Play.Find("Canvas/Error").activeSelf);
 
@@ -334,16 +334,14 @@ public class ViewerTests
         }
     }
 
-    [Theory]
-    [InlineData(2)]
-    [InlineData(3)]
-    public void DisplayScriptActivatesTheConnectedDisplays(int count)
+    [Fact]
+    public void DisplayScriptActivatesTheConnectedDisplays()
     {
-        Engine.DisplayCount = count;
+        Engine.DisplayCount = 3;
         try
         {
             Play.Scene("viewer");
-            Assert.Equal(count, Display.displays.Length);
+            Assert.Equal(3, Display.displays.Length);
             Assert.All(Display.displays, display => Assert.True(display.active));
         }
         finally

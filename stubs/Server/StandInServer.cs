@@ -2,7 +2,6 @@
 // files.example, study-server.example), the study server's save_to_file.php and the CPEE
 // (cpee.org:9298). Built on websocket-sharp's HttpServer; reached as an HTTP proxy or directly.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -17,7 +16,6 @@ namespace StubServer
     {
         private HttpServer server;
         private string wwwRoot;
-        private readonly Dictionary<string, string> descriptions = new Dictionary<string, string>();
         private readonly Random random = new Random();
 
         public int Port { get; private set; }
@@ -97,12 +95,6 @@ namespace StubServer
             }
             else if (method == "PUT" && parts.Length == 4 && parts[1] == "properties" && parts[2] == "values" && parts[3] == "description")
             {
-                string body = new StreamReader(request.InputStream, Encoding.UTF8).ReadToEnd();
-                string content = body.StartsWith("content=") ? Uri.UnescapeDataString(body.Substring(8).Replace('+', ' ')) : body;
-                lock (descriptions)
-                {
-                    descriptions[parts[0]] = content;
-                }
                 string prefix = "/" + parts[0] + "/notifications/subscriptions/";
                 foreach (var host in server.WebSocketServices.Hosts.Where(h => h.Path.StartsWith(prefix)))
                 {
