@@ -200,7 +200,8 @@ public class BasicLayout : MonoBehaviour
                         }
                     }
                 }
-                minmax.Add(featureMap.Key, min, max);
+                // A range of one value is widened to one, so its nodes sit at the start of the axis.
+                minmax.Add(featureMap.Key, min, max == min ? min + 1 : max);
             }
         }
         // One "Role" label per distinct Z value, spaced zabstand apart in first-seen order. This
@@ -273,8 +274,9 @@ public class BasicLayout : MonoBehaviour
 
 
         // With a ScaleX mapping, boxes can grow along z, and the column step is widened from 0.11
-        // to 0.15. This value stays in the field for later layouts.
-        if (manipulators3D["ScaleX"].Value1 != "None")
+        // to 0.15. This value stays in the field for later layouts. The empty name set above is
+        // no mapping.
+        if (manipulators3D["ScaleX"].Value1 != "None" && manipulators3D["ScaleX"].Value1 != "")
         {
             xabstand = 0.15f;
         }
@@ -293,9 +295,8 @@ public class BasicLayout : MonoBehaviour
                 else if(manipulators3D["PosX"].Value2 == "Relative Mapping")
                 {
                     // Relative placement normalises to 0..1 and then stretches. Example: min 2,
-                    // max 10, value 6 gives 0.5, so x = 1 + 0.5·2 = 2. If min equals max the
-                    // division is by zero, and the result is NaN or infinity. float.Parse throws
-                    // on text that is not a number.
+                    // max 10, value 6 gives 0.5, so x = 1 + 0.5·2 = 2. float.Parse throws on text
+                    // that is not a number.
                     float relaltiveValue = float.Parse(nodes[i].arguments[manipulators3D["PosX"].Value1]);
                     float min = minmax["PosX"].Value1;
                     float max = minmax["PosX"].Value2;
@@ -496,11 +497,12 @@ public class BasicLayout : MonoBehaviour
             }
             else if (nodes[i].type == "Loop")
             {
-                // A Loop is placed halfway between the last point and the next Call found from
-                // here on. If there is no later Call, newx and newz keep their previous values.
+                // A Loop is placed halfway between the last point and the next Call with
+                // coordinates found from here on. If there is none, newx and newz keep their
+                // previous values.
                 for(int m=i; m < nodes.Count; m++)
                 {
-                    if (nodes[m].type == "Call")
+                    if (nodes[m].type == "Call" && nodes[m].arguments.ContainsKey("x"))
                     {
                         float x2 = 0; float.TryParse(nodes[m].arguments["x"], out x2);
                         float z2 = 0; float.TryParse(nodes[m].arguments["z"], out z2);
@@ -512,15 +514,16 @@ public class BasicLayout : MonoBehaviour
                     }
                 }
                 GameObject uvsy = drawVertex(new Vector3(newx, newy, newz), "Loop", "Loop");
+                nodes[i].gObject = uvsy;
                 directLine(lastPoint, new Vector3(newx, newy, newz));
             }
             else if (nodes[i].type == "LoopEnd")
             {
 
                 // LoopEnd sits halfway between the last point and its matching Loop, and it is
-                // joined to both. getStart returns a node-list index that is used as a child
-                // index, which assumes one child per node in list order.
-                Vector3 getLoopBegin = currentNodes.transform.GetChild(getStart(i - 1, "Loop")).position;
+                // joined to both. getStart returns the Loop's node-list index, and that node keeps
+                // the object drawn for it.
+                Vector3 getLoopBegin = nodes[getStart(i - 1, "Loop")].gObject.transform.position;
                 newx = ((float)lastPoint.x + (float)getLoopBegin.x) / 2f;
                 newz = ((float)lastPoint.z + (float)getLoopBegin.z) / 2f; ;
                 GameObject uvsy = drawVertex(new Vector3(newx, newy, newz), "Loop", "LoopEnd");
@@ -564,6 +567,7 @@ public class BasicLayout : MonoBehaviour
             }
         }
 
+        abbruch = 0;
             petriNet(nodes[k],false);
         drawedges();
 
@@ -617,8 +621,8 @@ public class BasicLayout : MonoBehaviour
     public void petriNet(node current, bool mergeplace, bool drawone = false, node closingNode = null)
     {
 
-        // This counter is only incremented here. After 500 calls in total on this component, every
-        // later call returns at once.
+        // This counter is reset for each net by petriNetInitialize. After 500 calls in one net,
+        // every later call returns at once.
         abbruch++;
         if(abbruch > 500)
         {
@@ -899,12 +903,11 @@ public class BasicLayout : MonoBehaviour
                 }
                 x = xold;
             }
-            closingNode = null;
             x = xleft;
             y = yold;
             // drawone=true lets the join node through the mergeplace check once, so the walk
-            // continues past it.
-            petriNet(lastnode, mergeplace,true);
+            // continues past it, up to the closing node of an enclosing split.
+            petriNet(lastnode, mergeplace,true, closingNode);
         }
 
     }
@@ -1348,7 +1351,8 @@ public class BasicLayout : MonoBehaviour
                         }
                     }
                 }
-                minmax.Add(featureMap.Key, min, max);
+                // A range of one value is widened to one, so its nodes sit at the start of the axis.
+                minmax.Add(featureMap.Key, min, max == min ? min + 1 : max);
             }
         }
         for (int m = 0; m < viewZ.Count; m++)
@@ -1444,8 +1448,7 @@ public class BasicLayout : MonoBehaviour
     /// <summary>
     /// Main sequential layout. Nodes are drawn in list order. nodesBefore holds 1-based node
     /// positions, and a node's drawn child sits at position minus one. Every branch below reads
-    /// positions from earlier children, so one child per node in list order must hold, and the
-    /// LoopExe markers added for moveLNdF shift that count.
+    /// positions from earlier children, so one child per node in list order must hold.
     /// </summary>
     public System.Collections.IEnumerator paint(List<node> nodes, List<string> currentPosition, MyDictonary manipulators3D, List<edge>edges = null)
     {
@@ -1557,7 +1560,8 @@ public class BasicLayout : MonoBehaviour
                     }
                 }
 
-                 minmax.Add(featureMap.Key, min, max);
+                 // A range of one value is widened to one, so its nodes sit at the start of the axis.
+                 minmax.Add(featureMap.Key, min, max == min ? min + 1 : max);
                 
 
             }
@@ -1793,13 +1797,14 @@ public class BasicLayout : MonoBehaviour
                     int times = 0;
                     int.TryParse(nodes[i].arguments["moveLNdF"], out times);
                     // Draws times − 1 extra LoopExe markers behind the node, 0.05 apart in z.
-                    // Example: moveLNdF 3 gives markers at z and z + 0.05.
+                    // Example: moveLNdF 3 gives markers at z and z + 0.05. They hang under the
+                    // node's object, so they add no child to currentNodes.
                     for(int k = 0; k < times-1; k++)
                     {
                         GameObject textViewYLine = (GameObject)Instantiate(Resources.Load( "LoopExe"), new Vector3(0f, 0f, 0f), Quaternion.Euler(new Vector3()));
                         textViewYLine.transform.position = new Vector3(x, y, z + (float)(k * 0.05));
                         textViewYLine.name = "Loop"+k;
-                        textViewYLine.transform.parent = currentNodes.transform;
+                        textViewYLine.transform.parent = vertex.transform;
                        
                     }
                 }
@@ -2125,12 +2130,12 @@ public class BasicLayout : MonoBehaviour
         {
             maxPosx = (float)currentNodes.transform.GetChild(max[0] - 1).position.y;
 
-        }
-        for (int i = 1; i < max.Count; i++)
-        {
-            if ((float)currentNodes.transform.GetChild(max[i] - 1).position.y > maxPosx)
+            for (int i = 1; i < max.Count; i++)
             {
-                maxPosx = (float)currentNodes.transform.GetChild(max[i] - 1).position.y;
+                if ((float)currentNodes.transform.GetChild(max[i] - 1).position.y > maxPosx)
+                {
+                    maxPosx = (float)currentNodes.transform.GetChild(max[i] - 1).position.y;
+                }
             }
         }
 

@@ -45,6 +45,20 @@ public class LayoutTests
     }
 
     /// <summary>
+    /// moveLNdF 3 on a1 hangs two LoopExe markers, 0.05 apart in z, under a1's object; the
+    /// parallel block after a1 is placed as it is without them.
+    /// </summary>
+    [Fact]
+    public void RepeatMarkersLeaveTheLayoutAsItIs()
+    {
+        Play.Scene("viewer");
+        Play.Run("key U", "type Canvas/URLMenu/URLInput = http://process-files.example/uploads/XML_Files/ParallelRepeated.xml",
+            "click Canvas/URLMenu/Load", "click Canvas/Menu/Draw");
+        Assert.Equal("START 1.11 0.80|a1 1.22 0.80|Parallel 1.33 0.80|ParallelBranch 1.43 0.86|a2 1.54 0.86|a3 1.65 0.86|ParallelBranch 1.43 0.92|a4 1.54 0.92|ParallelJoin 1.76 0.80|a5 1.87 0.80|END 1.98 0.80", Drawn());
+        Assert.Equal(-1.05f, Play.Find("Nodes/Instance 1/Nodes/a1/Loop1").transform.position.z, 3);
+    }
+
+    /// <summary>
     /// Log.xml's Cost (20, 35, 50, 25, 10) on z: relative spreads (v - 10) / 40 over 0.3,
     /// discrete steps 0.1 by first-seen index, direct adds a tenth of the value.
     /// </summary>
@@ -61,6 +75,41 @@ public class LayoutTests
             Assert.Equal(expected[i], Play.Find("Nodes/Instance 1/Nodes/a" + (i + 1)).transform.position.z, 0.001);
         }
         Assert.Equal(-1.1f, Play.Find("Nodes/Instance 1/Nodes/END").transform.position.z, 0.001);
+    }
+
+    /// <summary>
+    /// A Petri net whose split A holds a second split B in one branch: B's branches end at their
+    /// join E, the walk from E stops at A's join F, and F is drawn once, right of A's longer
+    /// branch and back on A's row. Drawn again and again on one component, each net is whole.
+    /// </summary>
+    [Fact]
+    public void PetriNetClosesANestedSplitBeforeTheOuterJoin()
+    {
+        Play.Scene("viewer");
+        BasicLayout layout = Play.Find("XMLLoader").GetComponent<BasicLayout>();
+        Dictionary<string, node> net = new Dictionary<string, node>();
+        foreach (string name in "START A p1 p2 B p3 p4 C D p5 p6 E p7 G p8 F END".Split(' '))
+        {
+            net[name] = new node(name.Length == 1 ? "Transition" : "Place", name, name, "");
+        }
+        List<edge> edges = "START>A A>p1 A>p2 p1>B B>p3 B>p4 p3>C p4>D C>p5 D>p6 p5>E p6>E E>p7 p7>F p2>G G>p8 p8>F F>END"
+            .Split(' ').Select(e => new edge(net[e.Split('>')[0]], net[e.Split('>')[1]])).ToList();
+        MyDictonary none = new MyDictonary();
+        foreach (string key in "PosY PosZ ScaleX ScaleY ScaleZ LabelFront LabelTop LabelBack LabelBottom".Split(' '))
+        {
+            none.Add(key, "None", "");
+        }
+        for (int draw = 0; draw < 30; draw++)
+        {
+            layout.StartCoroutine(layout.petriNetInitialize(net.Values.ToList(), new List<string>(), none, 0, edges));
+            Play.Run("wait 0.01");
+        }
+
+        Transform nodes = Play.Find("Nodes").transform.GetChild(Play.Find("Nodes").transform.childCount - 1).Find("Nodes");
+        float start = nodes.Find("START").position.x;
+        Assert.Equal("START A p1 B p3 C p5 p4 D p6 E p7 p2 G p8 F END", string.Join(" ", Enumerable.Range(0, nodes.childCount).Select(i => nodes.GetChild(i).name)));
+        Assert.Equal(0.99f, nodes.Find("F").position.x - start, 3);
+        Assert.Equal(nodes.Find("A").position.y, nodes.Find("F").position.y, 3);
     }
 
     [Fact]

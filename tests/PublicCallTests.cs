@@ -153,9 +153,13 @@ public class PublicCallTests
     {
         LoadXML loader = Load("Alpha3");
         BasicLayout layout = loader.GetComponent<BasicLayout>();
+        // A Call without coordinates right after the Loop is passed over.
+        loader.nodes.Insert(loader.nodes.FindIndex(n => n.type == "Loop") + 1, new node("Call", "a0", "No place", ""));
         Draw(layout, layout.positionLayout(loader.nodes, loader.currentPosition));
         Transform instance = Play.Find("Nodes/Instance 1").transform;
         AssertLegoByPosition(instance.Find("Nodes"), instance.Find("Edges"));
+        // LoopEnd halfway between a10 and its Loop, though the bricks put the Loop at child 8.
+        AssertAt(1.8f, 1.5f, -0.1f, instance.Find("Nodes").GetChild(12));
     }
 
     [Fact]
