@@ -160,6 +160,7 @@ public class LoadXML : MonoBehaviour
     public void StartFromScript(string url, MyDictonary manipulators3D)
     {
         urlXML = url;
+        graphrenderer = GraphRenderer.defaultRenderer;
         // This coroutine runs to its first yield straight away. It clears the state and then
         // starts loadXML, which loads the same URL a second time and reopens the argument menu.
         // That menu is then hidden on the next line.
@@ -233,8 +234,8 @@ public class LoadXML : MonoBehaviour
         }
         print("Load Time: " + watch.ElapsedMilliseconds);
 
-        // graphrenderer is only ever set in Update, so a process loaded from here uses the default
-        // paint layout unless N was pressed earlier.
+        // graphrenderer is set back at the top, so a process loaded from here uses the default
+        // paint layout.
         switch (graphrenderer)
         {
             case GraphRenderer.defaultRenderer:
@@ -862,6 +863,7 @@ public class LoadXML : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.Alpha1))
         {
             urlXML = urls[0];
+            graphrenderer = GraphRenderer.defaultRenderer;
             StartCoroutine(removeNodesAndEdges());
         }
 
@@ -869,6 +871,7 @@ public class LoadXML : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.Alpha2))
         {
             urlXML = urls[1];
+            graphrenderer = GraphRenderer.defaultRenderer;
             StartCoroutine(removeNodesAndEdges());
         }
 
@@ -876,6 +879,7 @@ public class LoadXML : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.Alpha3))
         {
             urlXML = urls[5];
+            graphrenderer = GraphRenderer.defaultRenderer;
             StartCoroutine(removeNodesAndEdges());
         }
 
@@ -883,12 +887,14 @@ public class LoadXML : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.Alpha4))
         {
             urlXML = urls[6];
+            graphrenderer = GraphRenderer.defaultRenderer;
             StartCoroutine(removeNodesAndEdges());
         }
         //------- takes input labeled as 5 and paints the CentrifugeMini process
         if (Input.GetKeyDown(KeyCode.Alpha5))
         {
             urlXML = "http://process-files.example/uploads/XML_Files/CentrifugeMini.xml";
+            graphrenderer = GraphRenderer.defaultRenderer;
             StartCoroutine(removeNodesAndEdges());
         }
 
@@ -896,18 +902,21 @@ public class LoadXML : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.Alpha6))
         {
             urlXML = "http://process-files.example/uploads/XML_Files/ParallelExample.xml";
+            graphrenderer = GraphRenderer.defaultRenderer;
             StartCoroutine(removeNodesAndEdges());
         }
         //------- takes input labeled as 7 and paints the PartnerDelivery process
         if (Input.GetKeyDown(KeyCode.Alpha7))
         {
             urlXML = "http://process-files.example/uploads/XML_Files/PartnerDelivery.xml";
+            graphrenderer = GraphRenderer.defaultRenderer;
             StartCoroutine(removeNodesAndEdges());
         }
         //------- takes input labeled as 8 and paints the PostOfficeDelivery process
         if (Input.GetKeyDown(KeyCode.Alpha8))
         {
             urlXML = "http://process-files.example/uploads/XML_Files/PostOfficeDelivery.xml";
+            graphrenderer = GraphRenderer.defaultRenderer;
             StartCoroutine(removeNodesAndEdges());
         }
 
@@ -1038,6 +1047,7 @@ public class LoadXML : MonoBehaviour
         // A path relative to the working directory, so it only resolves where the Assets folder
         // exists, as in the Editor.
         urlXML = "Assets/XML/" + file;
+        graphrenderer = GraphRenderer.defaultRenderer;
 
         nodes = new List<node>();
         allPositions = new List<string>();
@@ -1049,6 +1059,7 @@ public class LoadXML : MonoBehaviour
     public void LangeNachtWithoutCpee(string file)
     {
         urlXML = "Assets/XML/" + file;
+        graphrenderer = GraphRenderer.defaultRenderer;
 
         nodes = new List<node>();
         allPositions = new List<string>();
@@ -1233,6 +1244,7 @@ public class LoadXML : MonoBehaviour
     {
         print("1");
         urlXML = url;
+        graphrenderer = GraphRenderer.defaultRenderer;
         StartCoroutine(removeNodesAndEdges());
     }
 

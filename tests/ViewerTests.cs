@@ -251,6 +251,10 @@ public class ViewerTests
         Near(new Vector3(3f, 3.8f, -1.1f), Position("3"));
         Near(new Vector3(1.3077f, 1.2091f, -1f), Position("4"));
         Near(new Vector3(2.2308f, 2.7286f, -1.1f), Position("5"));
+
+        // A number key afterwards loads its process again, not the table.
+        Play.Run("key Alpha1");
+        Assert.Equal("Check stock", LoadedLabel("a2"));
     }
 
     [Fact]
