@@ -304,7 +304,7 @@ public class LoadXML : MonoBehaviour
 
     /// <summary>
     /// Same clearing as removeNodesAndEdges, but without reloading. The demo uses it to leave an
-    /// empty scene.
+    /// empty scene, and the Lange Nacht loads clear with it before loading.
     /// </summary>
     public IEnumerator onlyRemoveNodesAndEdges()
     {
@@ -1053,6 +1053,7 @@ public class LoadXML : MonoBehaviour
         allPositions = new List<string>();
         currentPosition = new List<string>();
 
+        StartCoroutine(onlyRemoveNodesAndEdges());
         StartCoroutine(loadXML());
     }
 
@@ -1065,6 +1066,7 @@ public class LoadXML : MonoBehaviour
         allPositions = new List<string>();
         currentPosition = new List<string>();
 
+        StartCoroutine(onlyRemoveNodesAndEdges());
         StartCoroutine(loadXML());
     }
 

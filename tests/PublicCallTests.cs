@@ -212,14 +212,15 @@ public class PublicCallTests
     [Fact]
     public void LangeNachtWithoutCpeeLoadsTheFolderFile()
     {
-        Play.Scene("viewer");
-        LoadXML loader = Play.Find("XMLLoader").GetComponent<LoadXML>();
+        LoadXML loader = Load("Alpha1");
         loader.LangeNachtWithoutCpee("Folder1.xml");
         Play.Run("wait 0.1");
 
         Assert.Equal(new[] { "Start", "Call", "Parallel", "ParallelBranch", "Call", "Call", "ParallelBranch", "Call", "ParallelJoin", "Call", "End" },
             loader.nodes.Select(n => n.type));
         Assert.Equal("Cook pasta", loader.nodes[4].label);
+        // Numbered from 0 again after the earlier load.
+        Assert.Equal(new[] { 6, 8 }, loader.nodes[8].nodesBefore);
         Assert.Equal(new[] { "a2" }, loader.currentPosition);
         Assert.True(Play.Find("Canvas/Menu").activeSelf);
         Assert.Equal(new[] { "Cost", "ID", "Name", "None", "Role", "Time" },

@@ -106,6 +106,11 @@ public class ViewerTests
         Assert.InRange(violation.GetComponent<Renderer>().material.color.a, 0.4f, 0.6f);
         Play.Run("wait 2");
         Assert.DoesNotContain(Engine.RootObjects(), o => o.name == "Regelverletzung(Clone)");
+
+        // A later button clears the drawn process and draws its own with every edge.
+        Play.Run("click Canvas/Menu/Draw", "click Canvas/Exhibit/Button2", "click Canvas/Menu/Draw");
+        Assert.Equal(1, Play.Find("Nodes").transform.childCount);
+        Assert.Equal(9, Play.Find("Nodes/Instance 1/Edges").transform.childCount);
     }
 
     [Fact]
