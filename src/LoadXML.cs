@@ -362,8 +362,11 @@ public class LoadXML : MonoBehaviour
                 stream.Write(convertedData, 0, convertedData.Length);
             }
             //now get the key from the response
-            HttpWebResponse response = (HttpWebResponse)httpWReq.GetResponse();
-            var sr = new StreamReader(response.GetResponseStream()).ReadToEnd();
+            string sr;
+            using (HttpWebResponse response = (HttpWebResponse)httpWReq.GetResponse())
+            {
+                sr = new StreamReader(response.GetResponseStream()).ReadToEnd();
+            }
             // The response is expected to start with "key" followed by one separator and a
             // 32-character key. A shorter body makes Substring throw. Any other body leaves the
             // key empty, and the websocket address is still built with it.
@@ -1174,14 +1177,17 @@ public class LoadXML : MonoBehaviour
         request.ContentType = "text/xml; encoding='utf-8'";
         request.ContentLength = bytes.Length;
         request.Method = "POST";
-        Stream requestStream = request.GetRequestStream();
-        requestStream.Write(bytes, 0, bytes.Length);
-        requestStream.Close();
-        HttpWebResponse response = request.GetResponse() as HttpWebResponse;
-        if (response.StatusCode == HttpStatusCode.OK)
+        using (Stream requestStream = request.GetRequestStream())
         {
-            StreamReader responseStream = new StreamReader(response.GetResponseStream());
-            return responseStream.ReadToEnd();
+            requestStream.Write(bytes, 0, bytes.Length);
+        }
+        using (HttpWebResponse response = request.GetResponse() as HttpWebResponse)
+        {
+            if (response.StatusCode == HttpStatusCode.OK)
+            {
+                StreamReader responseStream = new StreamReader(response.GetResponseStream());
+                return responseStream.ReadToEnd();
+            }
         }
         return null;
     }
