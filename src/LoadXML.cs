@@ -403,6 +403,7 @@ public class LoadXML : MonoBehaviour
             if (www.isNetworkError || www.isHttpError)
             {
                 print(www.error);
+                yield break;
             }
             else
             {
