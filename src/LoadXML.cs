@@ -160,6 +160,7 @@ public class LoadXML : MonoBehaviour
     public void StartFromScript(string url, MyDictonary manipulators3D)
     {
         urlXML = url;
+        graphrenderer = GraphRenderer.defaultRenderer;
         // This coroutine runs to its first yield straight away. It clears the state and then
         // starts loadXML, which loads the same URL a second time and reopens the argument menu.
         // That menu is then hidden on the next line.
@@ -233,8 +234,8 @@ public class LoadXML : MonoBehaviour
         }
         print("Load Time: " + watch.ElapsedMilliseconds);
 
-        // graphrenderer is only ever set in Update, so a process loaded from here uses the default
-        // paint layout unless N was pressed earlier.
+        // graphrenderer is set back at the top, so a process loaded from here uses the default
+        // paint layout.
         switch (graphrenderer)
         {
             case GraphRenderer.defaultRenderer:
@@ -303,7 +304,7 @@ public class LoadXML : MonoBehaviour
 
     /// <summary>
     /// Same clearing as removeNodesAndEdges, but without reloading. The demo uses it to leave an
-    /// empty scene.
+    /// empty scene, and the Lange Nacht loads clear with it before loading.
     /// </summary>
     public IEnumerator onlyRemoveNodesAndEdges()
     {
@@ -361,8 +362,11 @@ public class LoadXML : MonoBehaviour
                 stream.Write(convertedData, 0, convertedData.Length);
             }
             //now get the key from the response
-            HttpWebResponse response = (HttpWebResponse)httpWReq.GetResponse();
-            var sr = new StreamReader(response.GetResponseStream()).ReadToEnd();
+            string sr;
+            using (HttpWebResponse response = (HttpWebResponse)httpWReq.GetResponse())
+            {
+                sr = new StreamReader(response.GetResponseStream()).ReadToEnd();
+            }
             // The response is expected to start with "key" followed by one separator and a
             // 32-character key. A shorter body makes Substring throw. Any other body leaves the
             // key empty, and the websocket address is still built with it.
@@ -399,6 +403,7 @@ public class LoadXML : MonoBehaviour
             if (www.isNetworkError || www.isHttpError)
             {
                 print(www.error);
+                yield break;
             }
             else
             {
@@ -862,6 +867,7 @@ public class LoadXML : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.Alpha1))
         {
             urlXML = urls[0];
+            graphrenderer = GraphRenderer.defaultRenderer;
             StartCoroutine(removeNodesAndEdges());
         }
 
@@ -869,6 +875,7 @@ public class LoadXML : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.Alpha2))
         {
             urlXML = urls[1];
+            graphrenderer = GraphRenderer.defaultRenderer;
             StartCoroutine(removeNodesAndEdges());
         }
 
@@ -876,6 +883,7 @@ public class LoadXML : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.Alpha3))
         {
             urlXML = urls[5];
+            graphrenderer = GraphRenderer.defaultRenderer;
             StartCoroutine(removeNodesAndEdges());
         }
 
@@ -883,12 +891,14 @@ public class LoadXML : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.Alpha4))
         {
             urlXML = urls[6];
+            graphrenderer = GraphRenderer.defaultRenderer;
             StartCoroutine(removeNodesAndEdges());
         }
         //------- takes input labeled as 5 and paints the CentrifugeMini process
         if (Input.GetKeyDown(KeyCode.Alpha5))
         {
             urlXML = "http://process-files.example/uploads/XML_Files/CentrifugeMini.xml";
+            graphrenderer = GraphRenderer.defaultRenderer;
             StartCoroutine(removeNodesAndEdges());
         }
 
@@ -896,18 +906,21 @@ public class LoadXML : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.Alpha6))
         {
             urlXML = "http://process-files.example/uploads/XML_Files/ParallelExample.xml";
+            graphrenderer = GraphRenderer.defaultRenderer;
             StartCoroutine(removeNodesAndEdges());
         }
         //------- takes input labeled as 7 and paints the PartnerDelivery process
         if (Input.GetKeyDown(KeyCode.Alpha7))
         {
             urlXML = "http://process-files.example/uploads/XML_Files/PartnerDelivery.xml";
+            graphrenderer = GraphRenderer.defaultRenderer;
             StartCoroutine(removeNodesAndEdges());
         }
         //------- takes input labeled as 8 and paints the PostOfficeDelivery process
         if (Input.GetKeyDown(KeyCode.Alpha8))
         {
             urlXML = "http://process-files.example/uploads/XML_Files/PostOfficeDelivery.xml";
+            graphrenderer = GraphRenderer.defaultRenderer;
             StartCoroutine(removeNodesAndEdges());
         }
 
@@ -1038,22 +1051,26 @@ public class LoadXML : MonoBehaviour
         // A path relative to the working directory, so it only resolves where the Assets folder
         // exists, as in the Editor.
         urlXML = "Assets/XML/" + file;
+        graphrenderer = GraphRenderer.defaultRenderer;
 
         nodes = new List<node>();
         allPositions = new List<string>();
         currentPosition = new List<string>();
 
+        StartCoroutine(onlyRemoveNodesAndEdges());
         StartCoroutine(loadXML());
     }
 
     public void LangeNachtWithoutCpee(string file)
     {
         urlXML = "Assets/XML/" + file;
+        graphrenderer = GraphRenderer.defaultRenderer;
 
         nodes = new List<node>();
         allPositions = new List<string>();
         currentPosition = new List<string>();
 
+        StartCoroutine(onlyRemoveNodesAndEdges());
         StartCoroutine(loadXML());
     }
 
@@ -1161,14 +1178,17 @@ public class LoadXML : MonoBehaviour
         request.ContentType = "text/xml; encoding='utf-8'";
         request.ContentLength = bytes.Length;
         request.Method = "POST";
-        Stream requestStream = request.GetRequestStream();
-        requestStream.Write(bytes, 0, bytes.Length);
-        requestStream.Close();
-        HttpWebResponse response = request.GetResponse() as HttpWebResponse;
-        if (response.StatusCode == HttpStatusCode.OK)
+        using (Stream requestStream = request.GetRequestStream())
         {
-            StreamReader responseStream = new StreamReader(response.GetResponseStream());
-            return responseStream.ReadToEnd();
+            requestStream.Write(bytes, 0, bytes.Length);
+        }
+        using (HttpWebResponse response = request.GetResponse() as HttpWebResponse)
+        {
+            if (response.StatusCode == HttpStatusCode.OK)
+            {
+                StreamReader responseStream = new StreamReader(response.GetResponseStream());
+                return responseStream.ReadToEnd();
+            }
         }
         return null;
     }
@@ -1233,6 +1253,7 @@ public class LoadXML : MonoBehaviour
     {
         print("1");
         urlXML = url;
+        graphrenderer = GraphRenderer.defaultRenderer;
         StartCoroutine(removeNodesAndEdges());
     }
 

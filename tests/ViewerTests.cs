@@ -106,6 +106,11 @@ public class ViewerTests
         Assert.InRange(violation.GetComponent<Renderer>().material.color.a, 0.4f, 0.6f);
         Play.Run("wait 2");
         Assert.DoesNotContain(Engine.RootObjects(), o => o.name == "Regelverletzung(Clone)");
+
+        // A later button clears the drawn process and draws its own with every edge.
+        Play.Run("click Canvas/Menu/Draw", "click Canvas/Exhibit/Button2", "click Canvas/Menu/Draw");
+        Assert.Equal(1, Play.Find("Nodes").transform.childCount);
+        Assert.Equal(9, Play.Find("Nodes/Instance 1/Edges").transform.childCount);
     }
 
     [Fact]
@@ -251,6 +256,10 @@ public class ViewerTests
         Near(new Vector3(3f, 3.8f, -1.1f), Position("3"));
         Near(new Vector3(1.3077f, 1.2091f, -1f), Position("4"));
         Near(new Vector3(2.2308f, 2.7286f, -1.1f), Position("5"));
+
+        // A number key afterwards loads its process again, not the table.
+        Play.Run("key Alpha1");
+        Assert.Equal("Check stock", LoadedLabel("a2"));
     }
 
     [Fact]
