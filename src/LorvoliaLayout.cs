@@ -93,15 +93,15 @@ public class LorvoliaLayout : MonoBehaviour
                     }
                 }
                 GameObject newNode = drawVertex(new Vector3(x, y, z), "Loop", "Loop");
+                nodes[i].gObject = newNode;
                 directLine(lastPosition, new Vector3(x, y, z)) ;
             }
             else if(nodes[i].type=="LoopEnd")
             {
                 // getStart walks back from i-1 counting LoopEnd/Loop pairs, so nested loops are
-                // skipped and the matching Loop index is returned; that index equals the child
-                // index in Nodesfolder only because one child is created per node in order, which
-                // holds here only if every earlier Call had an "x" argument.
-                Vector3 loopbegin = Nodesfolder.transform.GetChild(getStart(i-1, "Loop")).position;
+                // skipped and the matching Loop index is returned; its drawn object is kept on the
+                // node, as START, Calls without "x" and models keep node and child indices apart.
+                Vector3 loopbegin = nodes[getStart(i-1, "Loop")].gObject.transform.position;
                 
                 x = (lastPosition.x + loopbegin.x) / 2;
                 z = (lastPosition.z + loopbegin.z) / 2;

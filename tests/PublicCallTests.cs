@@ -146,6 +146,9 @@ public class PublicCallTests
         LorvoliaLayout layout = Lorvolia();
         Draw(layout, layout.positionLayout(loader.nodes, loader.currentPosition));
         AssertLegoByPosition(layout.Nodesfolder.transform, layout.EdgesFolder.transform);
+        // The loop's end sits halfway between a10 and its loop, although START and the bricks
+        // make child and node indices differ.
+        AssertAt(1.8f, 1.5f, -0.1f, layout.Nodesfolder.transform.GetChild(12));
     }
 
     [Fact]
