@@ -18,7 +18,8 @@ public class LorvoliaLayout : MonoBehaviour
     /// <summary>
     /// Places only Call nodes that carry "x" at their given x/z on a fixed height, optionally
     /// adding a model at table height. Loop and LoopEnd markers sit at midpoints: a Loop between
-    /// the last position and the next Call, a LoopEnd between the last position and its Loop.
+    /// the last position and the next Call with "x", a LoopEnd between the last position and its
+    /// Loop.
     /// Example: last (0,1.5,0) and next Call at x=2,z=4 give a Loop at (1,1.5,2). The first yield
     /// defers the work by one frame when run as a coroutine.
     /// </summary>
@@ -77,11 +78,12 @@ public class LorvoliaLayout : MonoBehaviour
             }
             else if(nodes[i].type=="Loop")
             {
-                // Starts at j = i, which is the Loop itself and never matches "Call"; if no Call
-                // follows, x and z keep their previous values.
+                // Starts at j = i, which is the Loop itself and never matches "Call"; Calls without
+                // "x" are skipped as above, and if no placed Call follows, x and z keep their
+                // previous values.
                 for (int j = i; j < nodes.Count; j++)
                 {
-                    if(nodes[j].type=="Call")
+                    if(nodes[j].type=="Call" && nodes[j].arguments.ContainsKey("x"))
                     {
                         float x2 = 0;
                         float.TryParse(nodes[j].arguments["x"], out x2);

@@ -152,6 +152,19 @@ public class PublicCallTests
     }
 
     [Fact]
+    public void LorvoliaPositionLayoutSkipsACallWithoutCoordinatesAfterALoop()
+    {
+        LoadXML loader = Load("Alpha3");
+        loader.nodes.Single(n => n.id == "a8").arguments.Remove("x");
+        LorvoliaLayout layout = Lorvolia();
+        Draw(layout, layout.positionLayout(loader.nodes, loader.currentPosition));
+        // The loop sits halfway between a5 and a9, the next placed call, its end halfway between
+        // a10 and the loop.
+        AssertAt(1.65f, 1.5f, -0.25f, layout.Nodesfolder.transform.Find("Loop"));
+        AssertAt(1.725f, 1.5f, -0.025f, layout.Nodesfolder.transform.Find("LoopEnd"));
+    }
+
+    [Fact]
     public void BasicPositionLayoutDrawsFromCoordinates()
     {
         LoadXML loader = Load("Alpha3");
