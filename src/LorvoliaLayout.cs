@@ -330,9 +330,8 @@ public class LorvoliaLayout : MonoBehaviour
     }
     /// <summary>
     /// Indices in the list are 1-based (each is reduced by 1 before GetChild) and must refer to
-    /// already drawn children; an empty list throws on max[0]. Both scan loops always run whatever
-    /// type says, so the result comes from the last loop: for "x" the y scan overwrites it with the
-    /// largest y of entries 1.. that exceeds the x value, if any.
+    /// already drawn children; an empty list throws on max[0]. The x scan always runs, but for "y"
+    /// the result starts over from the first entry's y and only then the y scan runs.
     /// </summary>
     public float getMax(List<int> max, string type)
     {
@@ -351,12 +350,12 @@ public class LorvoliaLayout : MonoBehaviour
         if (type == "y")
         {
             returnvalue = Nodesfolder.transform.GetChild(max[0] - 1).position.y;
-        }
-        for (int i = 1; i < max.Count; i++)
-        {
-            if (Nodesfolder.transform.GetChild(max[i] - 1).position.y > returnvalue)
+            for (int i = 1; i < max.Count; i++)
             {
-                returnvalue = Nodesfolder.transform.GetChild(max[i] - 1).position.y;
+                if (Nodesfolder.transform.GetChild(max[i] - 1).position.y > returnvalue)
+                {
+                    returnvalue = Nodesfolder.transform.GetChild(max[i] - 1).position.y;
+                }
             }
         }
         return returnvalue;

@@ -165,6 +165,26 @@ public class PublicCallTests
     }
 
     [Fact]
+    public void LorvoliaJoinSitsRightOfItsFurthestBranch()
+    {
+        List<node> nodes = new List<node> { new node("Start", "", "", ""), new node("Parallel", "", "", "", 1) };
+        List<int> ends = new List<int>();
+        for (int b = 0; b < 6; b++)
+        {
+            nodes.Add(new node("ParallelBranch", "", "", "", 2));
+            nodes.Add(new node("Call", "c" + b, "", "", nodes.Count));
+            ends.Add(nodes.Count);
+        }
+        nodes.Add(new node("ParallelJoin", "", "", "", ends));
+        Play.Scene("viewer");
+        LorvoliaLayout layout = Lorvolia();
+        Draw(layout, layout.paint(nodes, new List<string>()));
+        // Six stacked branches rise to y 1.16, above the calls' x 1.1; the join still goes 0.1
+        // right of the calls, at the split's height.
+        AssertAt(1.2f, 0.8f, -1.1f, layout.Nodesfolder.transform.Find("ParallelJoin"));
+    }
+
+    [Fact]
     public void BasicPositionLayoutDrawsFromCoordinates()
     {
         LoadXML loader = Load("Alpha3");
