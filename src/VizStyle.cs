@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public class VizStyle : MonoBehaviour
@@ -26,7 +27,8 @@ public class VizStyle : MonoBehaviour
     }
     /// <summary>
     /// Each frame, anything that has moved left of moveposition is reparented onto Kreis so it
-    /// turns with the circle. The parent setter keeps the world position, so nothing jumps.
+    /// turns with the circle. The parent setter keeps the world position, so nothing jumps. Each
+    /// loop walks a copy of the children, as reparenting shifts the indices of those after it.
     /// </summary>
     private IEnumerator CheckNodes(float duration, float moveposition)
     {
@@ -34,21 +36,21 @@ public class VizStyle : MonoBehaviour
         while (t < duration)
         {
             t += Time.deltaTime;
-            foreach (Transform individualnodefolder in Nodesfolder.transform.Find("Instance 1/Nodes"))
+            foreach (Transform individualnodefolder in Nodesfolder.transform.Find("Instance 1/Nodes").Cast<Transform>().ToList())
             {
               if (individualnodefolder.position.x < moveposition)
               {
                 individualnodefolder.parent = Kreis.transform;
               }
             }
-            foreach (Transform edge in Nodesfolder.transform.Find("Instance 1/Edges"))
+            foreach (Transform edge in Nodesfolder.transform.Find("Instance 1/Edges").Cast<Transform>().ToList())
             {
               if (edge.position.x < moveposition)
               {
                 edge.parent = Kreis.transform;
               }
             }
-            foreach (Transform separatedge in EdgesFolder.transform)
+            foreach (Transform separatedge in EdgesFolder.transform.Cast<Transform>().ToList())
             {
               if (separatedge.position.x < moveposition)
               {
