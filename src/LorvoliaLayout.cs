@@ -18,7 +18,8 @@ public class LorvoliaLayout : MonoBehaviour
     /// <summary>
     /// Places only Call nodes that carry "x" at their given x/z on a fixed height, optionally
     /// adding a model at table height. Loop and LoopEnd markers sit at midpoints: a Loop between
-    /// the last position and the next Call, a LoopEnd between the last position and its Loop.
+    /// the last position and the next Call with "x", a LoopEnd between the last position and its
+    /// Loop.
     /// Example: last (0,1.5,0) and next Call at x=2,z=4 give a Loop at (1,1.5,2). The first yield
     /// defers the work by one frame when run as a coroutine.
     /// </summary>
@@ -77,11 +78,12 @@ public class LorvoliaLayout : MonoBehaviour
             }
             else if(nodes[i].type=="Loop")
             {
-                // Starts at j = i, which is the Loop itself and never matches "Call"; if no Call
-                // follows, x and z keep their previous values.
+                // Starts at j = i, which is the Loop itself and never matches "Call"; Calls without
+                // "x" are skipped as above, and if no placed Call follows, x and z keep their
+                // previous values.
                 for (int j = i; j < nodes.Count; j++)
                 {
-                    if(nodes[j].type=="Call")
+                    if(nodes[j].type=="Call" && nodes[j].arguments.ContainsKey("x"))
                     {
                         float x2 = 0;
                         float.TryParse(nodes[j].arguments["x"], out x2);
@@ -93,15 +95,15 @@ public class LorvoliaLayout : MonoBehaviour
                     }
                 }
                 GameObject newNode = drawVertex(new Vector3(x, y, z), "Loop", "Loop");
+                nodes[i].gObject = newNode;
                 directLine(lastPosition, new Vector3(x, y, z)) ;
             }
             else if(nodes[i].type=="LoopEnd")
             {
                 // getStart walks back from i-1 counting LoopEnd/Loop pairs, so nested loops are
-                // skipped and the matching Loop index is returned; that index equals the child
-                // index in Nodesfolder only because one child is created per node in order, which
-                // holds here only if every earlier Call had an "x" argument.
-                Vector3 loopbegin = Nodesfolder.transform.GetChild(getStart(i-1, "Loop")).position;
+                // skipped and the matching Loop index is returned; its drawn object is kept on the
+                // node, as START, Calls without "x" and models keep node and child indices apart.
+                Vector3 loopbegin = nodes[getStart(i-1, "Loop")].gObject.transform.position;
                 
                 x = (lastPosition.x + loopbegin.x) / 2;
                 z = (lastPosition.z + loopbegin.z) / 2;
@@ -328,9 +330,8 @@ public class LorvoliaLayout : MonoBehaviour
     }
     /// <summary>
     /// Indices in the list are 1-based (each is reduced by 1 before GetChild) and must refer to
-    /// already drawn children; an empty list throws on max[0]. Both scan loops always run whatever
-    /// type says, so the result comes from the last loop: for "x" the y scan overwrites it with the
-    /// largest y of entries 1.. that exceeds the x value, if any.
+    /// already drawn children; an empty list throws on max[0]. The x scan always runs, but for "y"
+    /// the result starts over from the first entry's y and only then the y scan runs.
     /// </summary>
     public float getMax(List<int> max, string type)
     {
@@ -349,12 +350,12 @@ public class LorvoliaLayout : MonoBehaviour
         if (type == "y")
         {
             returnvalue = Nodesfolder.transform.GetChild(max[0] - 1).position.y;
-        }
-        for (int i = 1; i < max.Count; i++)
-        {
-            if (Nodesfolder.transform.GetChild(max[i] - 1).position.y > returnvalue)
+            for (int i = 1; i < max.Count; i++)
             {
-                returnvalue = Nodesfolder.transform.GetChild(max[i] - 1).position.y;
+                if (Nodesfolder.transform.GetChild(max[i] - 1).position.y > returnvalue)
+                {
+                    returnvalue = Nodesfolder.transform.GetChild(max[i] - 1).position.y;
+                }
             }
         }
         return returnvalue;

@@ -146,6 +146,42 @@ public class PublicCallTests
         LorvoliaLayout layout = Lorvolia();
         Draw(layout, layout.positionLayout(loader.nodes, loader.currentPosition));
         AssertLegoByPosition(layout.Nodesfolder.transform, layout.EdgesFolder.transform);
+        // The loop's end sits halfway between a10 and its loop, although START and the bricks
+        // make child and node indices differ.
+        AssertAt(1.8f, 1.5f, -0.1f, layout.Nodesfolder.transform.GetChild(12));
+    }
+
+    [Fact]
+    public void LorvoliaPositionLayoutSkipsACallWithoutCoordinatesAfterALoop()
+    {
+        LoadXML loader = Load("Alpha3");
+        loader.nodes.Single(n => n.id == "a8").arguments.Remove("x");
+        LorvoliaLayout layout = Lorvolia();
+        Draw(layout, layout.positionLayout(loader.nodes, loader.currentPosition));
+        // The loop sits halfway between a5 and a9, the next placed call, its end halfway between
+        // a10 and the loop.
+        AssertAt(1.65f, 1.5f, -0.25f, layout.Nodesfolder.transform.Find("Loop"));
+        AssertAt(1.725f, 1.5f, -0.025f, layout.Nodesfolder.transform.Find("LoopEnd"));
+    }
+
+    [Fact]
+    public void LorvoliaJoinSitsRightOfItsFurthestBranch()
+    {
+        List<node> nodes = new List<node> { new node("Start", "", "", ""), new node("Parallel", "", "", "", 1) };
+        List<int> ends = new List<int>();
+        for (int b = 0; b < 6; b++)
+        {
+            nodes.Add(new node("ParallelBranch", "", "", "", 2));
+            nodes.Add(new node("Call", "c" + b, "", "", nodes.Count));
+            ends.Add(nodes.Count);
+        }
+        nodes.Add(new node("ParallelJoin", "", "", "", ends));
+        Play.Scene("viewer");
+        LorvoliaLayout layout = Lorvolia();
+        Draw(layout, layout.paint(nodes, new List<string>()));
+        // Six stacked branches rise to y 1.16, above the calls' x 1.1; the join still goes 0.1
+        // right of the calls, at the split's height.
+        AssertAt(1.2f, 0.8f, -1.1f, layout.Nodesfolder.transform.Find("ParallelJoin"));
     }
 
     [Fact]
