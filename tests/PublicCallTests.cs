@@ -51,7 +51,8 @@ public class PublicCallTests
 
     /// <summary>
     /// Lego.xml drawn from its x/z arguments: calls at height 1.5, bricks at table height with
-    /// their rotation, the loop halfway between a5 and a8, straight lanes between the points.
+    /// their rotation, the loop halfway between a5 and a8 and its end between a10 and the loop,
+    /// straight lanes between the points.
     /// </summary>
     static void AssertLegoByPosition(Transform nodes, Transform edges)
     {
@@ -66,6 +67,9 @@ public class PublicCallTests
         AssertAt(1.8f, 1.5f, -0.4f, nodes.GetChild(8));
         AssertAt(1.5f, 1.5f, 0.1f, nodes.GetChild(10));
         AssertAt(2.1f, 1.5f, -0.2f, nodes.GetChild(13));
+        // LoopEnd halfway between a10 and its Loop, though START and the bricks make node and
+        // child indices differ.
+        AssertAt(1.8f, 1.5f, -0.1f, nodes.GetChild(12));
 
         // Eight lanes to calls after the first, one into the loop, two into its end.
         Assert.Equal(11, edges.childCount);
@@ -146,9 +150,6 @@ public class PublicCallTests
         LorvoliaLayout layout = Lorvolia();
         Draw(layout, layout.positionLayout(loader.nodes, loader.currentPosition));
         AssertLegoByPosition(layout.Nodesfolder.transform, layout.EdgesFolder.transform);
-        // The loop's end sits halfway between a10 and its loop, although START and the bricks
-        // make child and node indices differ.
-        AssertAt(1.8f, 1.5f, -0.1f, layout.Nodesfolder.transform.GetChild(12));
     }
 
     [Fact]
@@ -194,8 +195,6 @@ public class PublicCallTests
         Draw(layout, layout.positionLayout(loader.nodes, loader.currentPosition));
         Transform instance = Play.Find("Nodes/Instance 1").transform;
         AssertLegoByPosition(instance.Find("Nodes"), instance.Find("Edges"));
-        // LoopEnd halfway between a10 and its Loop, though the bricks put the Loop at child 8.
-        AssertAt(1.8f, 1.5f, -0.1f, instance.Find("Nodes").GetChild(12));
     }
 
     [Fact]
