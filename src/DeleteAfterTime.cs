@@ -36,7 +36,8 @@ public class DeleteAfterTime : MonoBehaviour
             yield return null;
         }
 
-        //remove the object when we are done
+        //remove the object and its own copy of the material when we are done
+        Destroy(material);
         Destroy(gameObject);
         yield return true;
     }

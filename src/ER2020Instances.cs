@@ -17,11 +17,11 @@ public class ER2020Instances : MonoBehaviour
     public GameObject instance2_5;
 
     /// <summary>
-    /// Times in seconds at which each marker takes its next step. In this list 54 precedes 42, so
-    /// the step at 42 waits until after 54.
+    /// Times in seconds at which each marker takes its next step, in rising order, so that each
+    /// step ends before the next begins.
     /// </summary>
-    float[] inst1 = { 2f, 5f, 10f, 15f, 17f, 54f, 42f };
-    float[] inst2 = { 3f, 7f, 11f, 16f, 17f, 55f, 45f };
+    float[] inst1 = { 2f, 5f, 10f, 15f, 17f, 42f, 54f };
+    float[] inst2 = { 3f, 7f, 11f, 16f, 17f, 45f, 55f };
     float[] inst3 = { 5f, 7f, 8f, 12f, 21f, 32f, 49f };
     float[] inst4 = { 5f, 7f, 9f, 13f, 21f, 37f, 49f };
     float[] inst5 = { 5f, 7f, 8f, 13f, 21f, 33f, 49f };

@@ -65,6 +65,11 @@ public class DemoTests
         Play.Run("wait 2");
         Assert.Equal("Violated", OnlyActive("ConstraintStatus", states));
         Assert.Equal(0.11f, Play.Find("Instances/Instance2").transform.position.x, 3);
+
+        // After the last step at 54 s (55 s for the second), seven whole steps.
+        Play.Run("wait 52");
+        Assert.Equal(0.77f, instance1.position.x, 3);
+        Assert.Equal(0.77f, Play.Find("Instances/Instance2").transform.position.x, 3);
     }
 
     [Fact]
