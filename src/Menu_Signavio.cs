@@ -468,17 +468,18 @@ public class Menu_Signavio : MonoBehaviour
         string uri = "http://study-server.example/~researcher/Expiriment/save_to_file.php?userid=" + userID + "&activechild=" + activeChild + "&fragenr=" + frageID + "&action=" + action + "&time=" + (Time.time - start_time) + "&mode=" + mode;
         List<IMultipartFormSection> formData = new List<IMultipartFormSection>();
 
-        UnityWebRequest www = UnityWebRequest.Post(uri, formData);
-
-        yield return www.SendWebRequest();
-        // Failures are only logged; there is no retry, so that attempt is missing from the server.
-        if (www.isNetworkError || www.isHttpError)
+        using (UnityWebRequest www = UnityWebRequest.Post(uri, formData))
         {
-            Debug.Log(www.error);
-        }
-        else
-        {
-            Debug.Log("Form upload complete!");
+            yield return www.SendWebRequest();
+            // Failures are only logged; there is no retry, so that attempt is missing from the server.
+            if (www.isNetworkError || www.isHttpError)
+            {
+                Debug.Log(www.error);
+            }
+            else
+            {
+                Debug.Log("Form upload complete!");
+            }
         }
     }
 
