@@ -165,7 +165,7 @@ public class HeuristicMiner : MonoBehaviour {
                 int AND_rise = CountAND(node.nodeID, node.sucessor, false);
                 // With exactly two successors, one parallel pair already makes the whole split
                 // AND.
-                if (AND_rise == SucOut || (SucOut == 2 && AND_rise == 1)) {
+                if (AND_rise == SucOut * (SucOut - 1) / 2 || (SucOut == 2 && AND_rise == 1)) {
                     edges.AddRange(ANDRelationSplit(node));
                 }
                 else if (AND_rise == 0 || SucOut > 3) { 
@@ -247,7 +247,7 @@ public class HeuristicMiner : MonoBehaviour {
             if (PreIn > 1) {
                 XES_event e = UniqueEvents[node.nodeID];
                 int AND_join = CountAND(node.nodeID, node.predecessor, true);
-                if (AND_join == PreIn || (PreIn == 2 && AND_join == 1)) {
+                if (AND_join == PreIn * (PreIn - 1) / 2 || (PreIn == 2 && AND_join == 1)) {
                     edges.AddRange(ANDRelationJoin(node));
                 }
                 else if (AND_join == 0 || PreIn > 3) {
@@ -440,9 +440,10 @@ public class HeuristicMiner : MonoBehaviour {
         placeLabel++;
         ret.Add(new edge(nodes[depNode.nodeID], NodePlace));
         foreach (int suc in depNode.sucessor) {
-            // Successors that also join get their input from their own join place.
+            // Every successor takes its token from this place, as in the other splits, since a
+            // join links no predecessor that splits.
+            ret.Add(new edge(NodePlace, nodes[suc]));
             if (dependencyGraph.dependencyNodes[suc].predecessor.Count < 2) {
-                ret.Add(new edge(NodePlace, nodes[suc]));
                 dependencyGraph.dependencyNodes[suc].prevPlace = NodePlace;
             }
             if (dependencyGraph.dependencyNodes[suc].l1Loop) {

@@ -100,6 +100,27 @@ public class MinerTests
     }
 
     [Fact]
+    public void ChoiceFeedingJoinAndFourParallelBranchesAreLinked()
+    {
+        // a chooses b or d, and d also follows c: a place links a to d.
+        HeuristicMiner miner = new HeuristicMiner(Traces(("a b", 5), ("a d", 5), ("c d", 5)), 0.5, 0.5, 0.9);
+        List<edge> edges = miner.GetEdges();
+        node a = miner.nodes[Index(miner, "a")];
+        Assert.Single(edges, e => e.b == miner.nodes[Index(miner, "d")] && edges.Any(f => f.a == a && f.b == e.a));
+
+        // Every order of b c d e between a and f: all six pairs are parallel, so each branch has a
+        // place of its own at the split and at the join.
+        string[] branches = { "b", "c", "d", "e" };
+        var orders = from w in branches from x in branches from y in branches from z in branches
+                     where new[] { w, x, y, z }.Distinct().Count() == 4
+                     select ("a " + w + " " + x + " " + y + " " + z + " f", 1);
+        miner = new HeuristicMiner(Traces(orders.ToArray()), 0.5, 0.5, 0.9);
+        edges = miner.GetEdges();
+        Assert.Equal(4, edges.Count(e => e.a == miner.nodes[Index(miner, "a")]));
+        Assert.Equal(4, edges.Count(e => e.b == miner.nodes[Index(miner, "f")]));
+    }
+
+    [Fact]
     public void LengthOneLoopFeedsItsOwnInputPlace()
     {
         HeuristicMiner miner = new HeuristicMiner(Traces(("a b b b c", 5)), 0.5, 0.5, 0.9);
