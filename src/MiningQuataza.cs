@@ -136,9 +136,7 @@ public class MiningQuataza  : MonoBehaviour
         List<node> nodes = new List<node>();
         List<edge> edges = new List<edge>();
 
-        // Events are collected by reference in hash sets, so duplicates collapse only when the
-        // same XES_event instance occurs more than once. Separately parsed events with the same
-        // name stay distinct.
+        // XES_event is equal by concept:name, so these hash sets hold one event per activity.
         HashSet<XES_event> tl = new HashSet<XES_event>();
         HashSet<XES_event> ti = new HashSet<XES_event>();
         //Create TL and TI using traces
@@ -148,12 +146,13 @@ public class MiningQuataza  : MonoBehaviour
         {
             for (int i = 0; i < item.nodes.Count; i++)
             {
-                // A one-event trace only takes the first branch, so its single event goes into ti
-                // but not to, and it gets no edge to the end place.
+                // The first event goes into ti and the last into to; the single event of a
+                // one-event trace goes into both.
                 if(i == 0)
                 {
                     ti.Add(item.nodes[i]);
-                } else if(i == item.nodes.Count-1)
+                }
+                if(i == item.nodes.Count-1)
                 {
                     to.Add(item.nodes[i]);
                 }

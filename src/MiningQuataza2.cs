@@ -132,11 +132,11 @@ public class MiningQuataza2 : MonoBehaviour
         {
             for (int i = 0; i < trace.nodes.Count; i++)
             {
-                 // A one-event trace only reaches the first branch, so its event goes into TI and
-                 // not TO, and no END edge is made for it.
+                 // The first event goes into TI and the last into TO; the event of a one-event
+                 // trace goes into both.
                  if (i == 0)
                     TI.Add(trace.nodes[i]);
-                else if (i == trace.nodes.Count - 1)
+                if (i == trace.nodes.Count - 1)
                     TO.Add(trace.nodes[i]);
                 // TL is a HashSet on XES_event, so events collapse into one activity only if
                 // XES_event defines equality. Otherwise every occurrence becomes its own
@@ -159,12 +159,12 @@ public class MiningQuataza2 : MonoBehaviour
              select new { A, B })
             .ToList();
 
-        // This drops pair2 for every pair1 that differs from it, so once XL holds two or more
-        // pairs YL ends up empty. No maximality test is applied.
+        // Keeps only maximal pairs: pair2 is dropped when another pair1's A and B each contain all
+        // of its members.
         var YL = XL
                 .Except(from pair1 in XL
                         from pair2 in XL
-                        where pair1 != pair2
+                        where pair1 != pair2 && pair1.A.ContainsAll(pair2.A) && pair1.B.ContainsAll(pair2.B)
                         select pair2)
                 .ToList();
 

@@ -81,6 +81,22 @@ public class MiningTests
         Assert.Equal(22, Play.Find("Edges").transform.childCount);
     }
 
+    [Theory]
+    [InlineData("mining-alpha", typeof(MiningQuataza), "a b d|a c d|e", "1>b 1>c 2>d START>a START>e a>1 b>2 c>2 d>END e>END")]
+    [InlineData("mining-heuristic", typeof(MiningQuataza2), "a b d|a c d", "1>b 1>c 2>d START>a a>1 b>2 c>2 d>END")]
+    public void AlphaMinersKeepMaximalPairsAndEndEveryTrace(string scene, System.Type miner, string log, string arcs)
+    {
+        // Places ({a}, {b, c}) and ({b, c}, {d}); a trace of one event runs from START to END.
+        Play.Scene(scene);
+        List<XES_trace> traces = log.Split('|').Select(names => new XES_trace(new Dictionary<string, string>(),
+            names.Split(' ').Select(name => new XES_event(new Dictionary<string, string> { { "concept:name", name } }, null)).ToList())).ToList();
+        miner.GetMethod("AlphaMining", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Play.Find("XMLLoader").GetComponent(miner), new object[] { traces });
+        Play.Run("wait 0.1");
+
+        List<edge> edges = (List<edge>)typeof(BasicLayout).GetField("edges", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Play.Find("XMLLoader").GetComponent<BasicLayout>());
+        Assert.Equal(arcs, string.Join(" ", edges.Select(e => e.a.label + ">" + e.b.label).OrderBy(e => e, System.StringComparer.Ordinal)));
+    }
+
     [Fact]
     public void HeuristicMinerDrawsWithChosenLabels()
     {
