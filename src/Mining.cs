@@ -66,10 +66,9 @@ public class Mining : MonoBehaviour
                         if (node_trace.Name == "event")
                         {
                             XES_event eventt = new XES_event();
-                            // This loop visits every child node, not only elements. Each one must
-                            // carry both key and value attributes, or the indexer yields null and
-                            // this line throws.
-                            foreach(XmlNode node_list in node_trace)
+                            // Each child element must carry both key and value attributes, or the
+                            // indexer yields null and this line throws; comments are skipped.
+                            foreach(XmlNode node_list in node_trace.SelectNodes("*"))
                             {
                                 eventt.strings.Add(((XmlNode)node_list.Attributes["key"]).Value, ((XmlNode)node_list.Attributes["value"]).Value);
                             }

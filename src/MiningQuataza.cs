@@ -88,11 +88,11 @@ public class MiningQuataza  : MonoBehaviour
                         if (item.Name == "event")
                         {
                             XES_event xes_event = new XES_event();
-                            foreach (XmlNode item2 in item)
+                            foreach (XmlNode item2 in item.SelectNodes("*"))
                             {
-                                // Every child of an event must carry key and value attributes, and
-                                // keys must be unique within the event. A missing attribute or a
-                                // repeated key throws.
+                                // Every child element of an event must carry key and value
+                                // attributes, and keys must be unique within the event. A missing
+                                // attribute or a repeated key throws; comments are skipped.
                                 xes_event.strings.Add(item2.Attributes["key"].Value,item2.Attributes["value"].Value);
                             }
                             trace.nodes.Add(xes_event);

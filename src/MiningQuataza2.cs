@@ -68,12 +68,13 @@ public class MiningQuataza2 : MonoBehaviour
                             {
                                 case "event":
                                     XES_event e = new XES_event();
-                                    foreach (XmlNode o in n)
+                                    foreach (XmlNode o in n.SelectNodes("*"))
                                     {
-                                        // Every child of an event must carry "key" and "value"
-                                        // attributes, or the indexer returns null and the lookup
-                                        // throws. A key repeated within one event makes
-                                        // Dictionary.Add throw, which aborts the whole load.
+                                        // Every child element of an event must carry "key" and
+                                        // "value" attributes, or the indexer returns null and the
+                                        // lookup throws; comments are skipped. A key repeated
+                                        // within one event makes Dictionary.Add throw, which
+                                        // aborts the whole load.
                                         e.strings.Add(o.Attributes["key"].Value, o.Attributes["value"].Value);
                                     }
                                     t.nodes.Add(e);
