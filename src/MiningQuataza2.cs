@@ -542,10 +542,9 @@ public class MiningQuataza2 : MonoBehaviour
 
         // Three threshold arguments, all 0.5.
         HeuristicMiner heuristicMiner = new HeuristicMiner(traces, 0.5, 0.5, 0.5);
-        // Prints a fixed 3x3 block of DependencyMatrix, which assumes at least three unique
-        // events.
-        for (int i = 0; i < 3; i++){
-            for (int j = 0; j < 3; j++){
+        // Prints at most a 3x3 block of DependencyMatrix.
+        for (int i = 0; i < Math.Min(3, heuristicMiner.UniqueEvents.Count); i++){
+            for (int j = 0; j < Math.Min(3, heuristicMiner.UniqueEvents.Count); j++){
                 print("[" + i + "," + j + "]={" + heuristicMiner.DependencyMatrix[i,j] + "}");
             }
         }

@@ -23,6 +23,12 @@ public class MiningTests
         return Play.Find(Drawn + "/" + id + "/" + label).GetComponent<SimpleHelvetica>().Text;
     }
 
+    static List<XES_trace> Log(string traces)
+    {
+        return traces.Split('|').Select(names => new XES_trace(new Dictionary<string, string>(),
+            names.Split(' ').Select(name => new XES_event(new Dictionary<string, string> { { "concept:name", name } }, null)).ToList())).ToList();
+    }
+
     static void AssertAt(string path, float x, float y, float z)
     {
         Vector3 position = Play.Find(path).transform.position;
@@ -88,9 +94,7 @@ public class MiningTests
     {
         // Places ({a}, {b, c}) and ({b, c}, {d}); a trace of one event runs from START to END.
         Play.Scene(scene);
-        List<XES_trace> traces = log.Split('|').Select(names => new XES_trace(new Dictionary<string, string>(),
-            names.Split(' ').Select(name => new XES_event(new Dictionary<string, string> { { "concept:name", name } }, null)).ToList())).ToList();
-        miner.GetMethod("AlphaMining", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Play.Find("XMLLoader").GetComponent(miner), new object[] { traces });
+        miner.GetMethod("AlphaMining", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Play.Find("XMLLoader").GetComponent(miner), new object[] { Log(log) });
         Play.Run("wait 0.1");
 
         List<edge> edges = (List<edge>)typeof(BasicLayout).GetField("edges", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Play.Find("XMLLoader").GetComponent<BasicLayout>());
@@ -127,6 +131,17 @@ public class MiningTests
         Assert.Equal("150", Label("5", "LabelTop"));
         AssertAt(Drawn + "/5", 0.88f, 0.12f, 0f);
         Assert.Equal(22, Play.Find("Edges").transform.childCount);
+    }
+
+    [Fact]
+    public void HeuristicMinerTakesLogOfTwoActivities()
+    {
+        Play.Scene("mining-heuristic");
+        typeof(MiningQuataza2).GetMethod("HeuristicMining", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Play.Find("XMLLoader").GetComponent<MiningQuataza2>(), new object[] { Log("a b|a b") });
+        Play.Run("click Canvas/Menu/Draw", "wait 0.1");
+
+        // START, a, a place, b and END.
+        Assert.Equal(5, Play.Find(Drawn).transform.childCount);
     }
 
     [Fact]
