@@ -88,11 +88,11 @@ public class MiningQuataza  : MonoBehaviour
                         if (item.Name == "event")
                         {
                             XES_event xes_event = new XES_event();
-                            foreach (XmlNode item2 in item)
+                            foreach (XmlNode item2 in item.SelectNodes("*"))
                             {
-                                // Every child of an event must carry key and value attributes, and
-                                // keys must be unique within the event. A missing attribute or a
-                                // repeated key throws.
+                                // Every child element of an event must carry key and value
+                                // attributes, and keys must be unique within the event. A missing
+                                // attribute or a repeated key throws; comments are skipped.
                                 xes_event.strings.Add(item2.Attributes["key"].Value,item2.Attributes["value"].Value);
                             }
                             trace.nodes.Add(xes_event);
@@ -136,9 +136,7 @@ public class MiningQuataza  : MonoBehaviour
         List<node> nodes = new List<node>();
         List<edge> edges = new List<edge>();
 
-        // Events are collected by reference in hash sets, so duplicates collapse only when the
-        // same XES_event instance occurs more than once. Separately parsed events with the same
-        // name stay distinct.
+        // XES_event is equal by concept:name, so these hash sets hold one event per activity.
         HashSet<XES_event> tl = new HashSet<XES_event>();
         HashSet<XES_event> ti = new HashSet<XES_event>();
         //Create TL and TI using traces
@@ -148,12 +146,13 @@ public class MiningQuataza  : MonoBehaviour
         {
             for (int i = 0; i < item.nodes.Count; i++)
             {
-                // A one-event trace only takes the first branch, so its single event goes into ti
-                // but not to, and it gets no edge to the end place.
+                // The first event goes into ti and the last into to; the single event of a
+                // one-event trace goes into both.
                 if(i == 0)
                 {
                     ti.Add(item.nodes[i]);
-                } else if(i == item.nodes.Count-1)
+                }
+                if(i == item.nodes.Count-1)
                 {
                     to.Add(item.nodes[i]);
                 }

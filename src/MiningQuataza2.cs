@@ -68,12 +68,13 @@ public class MiningQuataza2 : MonoBehaviour
                             {
                                 case "event":
                                     XES_event e = new XES_event();
-                                    foreach (XmlNode o in n)
+                                    foreach (XmlNode o in n.SelectNodes("*"))
                                     {
-                                        // Every child of an event must carry "key" and "value"
-                                        // attributes, or the indexer returns null and the lookup
-                                        // throws. A key repeated within one event makes
-                                        // Dictionary.Add throw, which aborts the whole load.
+                                        // Every child element of an event must carry "key" and
+                                        // "value" attributes, or the indexer returns null and the
+                                        // lookup throws; comments are skipped. A key repeated
+                                        // within one event makes Dictionary.Add throw, which
+                                        // aborts the whole load.
                                         e.strings.Add(o.Attributes["key"].Value, o.Attributes["value"].Value);
                                     }
                                     t.nodes.Add(e);
@@ -132,11 +133,11 @@ public class MiningQuataza2 : MonoBehaviour
         {
             for (int i = 0; i < trace.nodes.Count; i++)
             {
-                 // A one-event trace only reaches the first branch, so its event goes into TI and
-                 // not TO, and no END edge is made for it.
+                 // The first event goes into TI and the last into TO; the event of a one-event
+                 // trace goes into both.
                  if (i == 0)
                     TI.Add(trace.nodes[i]);
-                else if (i == trace.nodes.Count - 1)
+                if (i == trace.nodes.Count - 1)
                     TO.Add(trace.nodes[i]);
                 // TL is a HashSet on XES_event, so events collapse into one activity only if
                 // XES_event defines equality. Otherwise every occurrence becomes its own
@@ -159,12 +160,12 @@ public class MiningQuataza2 : MonoBehaviour
              select new { A, B })
             .ToList();
 
-        // This drops pair2 for every pair1 that differs from it, so once XL holds two or more
-        // pairs YL ends up empty. No maximality test is applied.
+        // Keeps only maximal pairs: pair2 is dropped when another pair1's A and B each contain all
+        // of its members.
         var YL = XL
                 .Except(from pair1 in XL
                         from pair2 in XL
-                        where pair1 != pair2
+                        where pair1 != pair2 && pair1.A.ContainsAll(pair2.A) && pair1.B.ContainsAll(pair2.B)
                         select pair2)
                 .ToList();
 
@@ -541,10 +542,9 @@ public class MiningQuataza2 : MonoBehaviour
 
         // Three threshold arguments, all 0.5.
         HeuristicMiner heuristicMiner = new HeuristicMiner(traces, 0.5, 0.5, 0.5);
-        // Prints a fixed 3x3 block of DependencyMatrix, which assumes at least three unique
-        // events.
-        for (int i = 0; i < 3; i++){
-            for (int j = 0; j < 3; j++){
+        // Prints at most a 3x3 block of DependencyMatrix.
+        for (int i = 0; i < Math.Min(3, heuristicMiner.UniqueEvents.Count); i++){
+            for (int j = 0; j < Math.Min(3, heuristicMiner.UniqueEvents.Count); j++){
                 print("[" + i + "," + j + "]={" + heuristicMiner.DependencyMatrix[i,j] + "}");
             }
         }

@@ -23,6 +23,12 @@ public class MiningTests
         return Play.Find(Drawn + "/" + id + "/" + label).GetComponent<SimpleHelvetica>().Text;
     }
 
+    static List<XES_trace> Log(string traces)
+    {
+        return traces.Split('|').Select(names => new XES_trace(new Dictionary<string, string>(),
+            names.Split(' ').Select(name => new XES_event(new Dictionary<string, string> { { "concept:name", name } }, null)).ToList())).ToList();
+    }
+
     static void AssertAt(string path, float x, float y, float z)
     {
         Vector3 position = Play.Find(path).transform.position;
@@ -81,6 +87,20 @@ public class MiningTests
         Assert.Equal(22, Play.Find("Edges").transform.childCount);
     }
 
+    [Theory]
+    [InlineData("mining-alpha", typeof(MiningQuataza), "a b d|a c d|e", "1>b 1>c 2>d START>a START>e a>1 b>2 c>2 d>END e>END")]
+    [InlineData("mining-heuristic", typeof(MiningQuataza2), "a b d|a c d", "1>b 1>c 2>d START>a a>1 b>2 c>2 d>END")]
+    public void AlphaMinersKeepMaximalPairsAndEndEveryTrace(string scene, System.Type miner, string log, string arcs)
+    {
+        // Places ({a}, {b, c}) and ({b, c}, {d}); a trace of one event runs from START to END.
+        Play.Scene(scene);
+        miner.GetMethod("AlphaMining", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Play.Find("XMLLoader").GetComponent(miner), new object[] { Log(log) });
+        Play.Run("wait 0.1");
+
+        List<edge> edges = (List<edge>)typeof(BasicLayout).GetField("edges", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Play.Find("XMLLoader").GetComponent<BasicLayout>());
+        Assert.Equal(arcs, string.Join(" ", edges.Select(e => e.a.label + ">" + e.b.label).OrderBy(e => e, System.StringComparer.Ordinal)));
+    }
+
     [Fact]
     public void HeuristicMinerDrawsWithChosenLabels()
     {
@@ -111,6 +131,17 @@ public class MiningTests
         Assert.Equal("150", Label("5", "LabelTop"));
         AssertAt(Drawn + "/5", 0.88f, 0.12f, 0f);
         Assert.Equal(22, Play.Find("Edges").transform.childCount);
+    }
+
+    [Fact]
+    public void HeuristicMinerTakesLogOfTwoActivities()
+    {
+        Play.Scene("mining-heuristic");
+        typeof(MiningQuataza2).GetMethod("HeuristicMining", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Play.Find("XMLLoader").GetComponent<MiningQuataza2>(), new object[] { Log("a b|a b") });
+        Play.Run("click Canvas/Menu/Draw", "wait 0.1");
+
+        // START, a, a place, b and END.
+        Assert.Equal(5, Play.Find(Drawn).transform.childCount);
     }
 
     [Fact]
