@@ -163,9 +163,9 @@ public class HeuristicMiner : MonoBehaviour {
             if (SucOut > 1) {
                 XES_event e = UniqueEvents[node.nodeID];
                 int AND_rise = CountAND(node.nodeID, node.sucessor, false);
-                // With exactly two successors, one parallel pair already makes the whole split
-                // AND.
-                if (AND_rise == SucOut * (SucOut - 1) / 2 || (SucOut == 2 && AND_rise == 1)) {
+                // AND when all n(n-1)/2 pairs of successors are parallel: with two successors,
+                // one parallel pair.
+                if (AND_rise == SucOut * (SucOut - 1) / 2) {
                     edges.AddRange(ANDRelationSplit(node));
                 }
                 else if (AND_rise == 0 || SucOut > 3) { 
@@ -247,7 +247,7 @@ public class HeuristicMiner : MonoBehaviour {
             if (PreIn > 1) {
                 XES_event e = UniqueEvents[node.nodeID];
                 int AND_join = CountAND(node.nodeID, node.predecessor, true);
-                if (AND_join == PreIn * (PreIn - 1) / 2 || (PreIn == 2 && AND_join == 1)) {
+                if (AND_join == PreIn * (PreIn - 1) / 2) {
                     edges.AddRange(ANDRelationJoin(node));
                 }
                 else if (AND_join == 0 || PreIn > 3) {
