@@ -1,4 +1,4 @@
-// Tests the public calls that no code calls (J21-J25): LorvoliaLayout's layouts, BasicLayout's
+// Tests the public calls that no code calls: LorvoliaLayout's layouts, BasicLayout's
 // positionLayout, LoadXML's colorNodesForExecution, startAusfuehrungLego, postXMLData,
 // LangeNachtWithoutCpee and clearAll, XMLNodeCreation.createCall and ContentEquals.
 using System.Collections;

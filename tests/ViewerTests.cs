@@ -1,5 +1,5 @@
-// Tests of the viewer's jobs (J1-J8, J10) through the viewer scenes: loading, drawing, the
-// guided demo, following a CPEE instance, the social network, panels, circle view, camera, displays.
+// Tests of the viewer's jobs through the viewer scenes: loading, drawing, the guided demo,
+// following a CPEE instance, the social network, panels, circle view, camera, displays.
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
