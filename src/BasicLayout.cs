@@ -91,9 +91,9 @@ public class BasicLayout : MonoBehaviour
         this.nodes = nodes;
         this.manipulators3D = manipulators3D;
         createFolders();
-        x = 1;
-        y = 0.8f;
-        z = -1.1f;
+        x = xstart;
+        y = ystart;
+        z = zstart;
         Vector3 lastPoint = new Vector3(0, 0, 0);
 
         System.Diagnostics.Stopwatch sw = System.Diagnostics.Stopwatch.StartNew();
@@ -262,12 +262,12 @@ public class BasicLayout : MonoBehaviour
         {
             if (manipulators3D["PosY"].Value1 != "None")
             {
-                GameObject textViewZLine = (GameObject)Instantiate(Resources.Load(ModelElementFolder + "ViewMinMax"), new Vector3(0f, 0f, 0f), Quaternion.Euler(new Vector3(0f, -90f, 90f)));
-                textViewZLine.transform.position = new Vector3(x - 0.15f, y + 0.08f, z - 0.05f);
-                textViewZLine.name = "View: " + manipulators3D["PosY"].Value1;
-                textViewZLine.transform.parent = clearFolder.transform;
-                textViewZLine.transform.GetChild(1).gameObject.GetComponent<SimpleHelvetica>().Text = "View: " + manipulators3D["PosY"].Value1;
-                textViewZLine.transform.GetChild(1).gameObject.GetComponent<SimpleHelvetica>().Reset();
+                GameObject textViewYLine = (GameObject)Instantiate(Resources.Load(ModelElementFolder + "ViewMinMax"), new Vector3(0f, 0f, 0f), Quaternion.Euler(new Vector3(0f, -90f, 90f)));
+                textViewYLine.transform.position = new Vector3(x - 0.15f, y + 0.08f, z - 0.05f);
+                textViewYLine.name = "View: " + manipulators3D["PosY"].Value1;
+                textViewYLine.transform.parent = clearFolder.transform;
+                textViewYLine.transform.GetChild(1).gameObject.GetComponent<SimpleHelvetica>().Text = "View: " + manipulators3D["PosY"].Value1;
+                textViewYLine.transform.GetChild(1).gameObject.GetComponent<SimpleHelvetica>().Reset();
 
             }
         }
@@ -507,14 +507,14 @@ public class BasicLayout : MonoBehaviour
                         float x2 = 0; float.TryParse(nodes[m].arguments["x"], out x2);
                         float z2 = 0; float.TryParse(nodes[m].arguments["z"], out z2);
 
-                        newx = ((float)lastPoint.x + x2) / 2f;
-                        newz = ((float)lastPoint.z + z2) / 2f; ;
+                        newx = (lastPoint.x + x2) / 2f;
+                        newz = (lastPoint.z + z2) / 2f;
 
                         break;
                     }
                 }
-                GameObject uvsy = drawVertex(new Vector3(newx, newy, newz), "Loop", "Loop");
-                nodes[i].gObject = uvsy;
+                GameObject loopVertex = drawVertex(new Vector3(newx, newy, newz), "Loop", "Loop");
+                nodes[i].gObject = loopVertex;
                 directLine(lastPoint, new Vector3(newx, newy, newz));
             }
             else if (nodes[i].type == "LoopEnd")
@@ -524,9 +524,9 @@ public class BasicLayout : MonoBehaviour
                 // joined to both. getStart returns the Loop's node-list index, and that node keeps
                 // the object drawn for it.
                 Vector3 getLoopBegin = nodes[getStart(i - 1, "Loop")].gObject.transform.position;
-                newx = ((float)lastPoint.x + (float)getLoopBegin.x) / 2f;
-                newz = ((float)lastPoint.z + (float)getLoopBegin.z) / 2f; ;
-                GameObject uvsy = drawVertex(new Vector3(newx, newy, newz), "Loop", "LoopEnd");
+                newx = (lastPoint.x + getLoopBegin.x) / 2f;
+                newz = (lastPoint.z + getLoopBegin.z) / 2f;
+                drawVertex(new Vector3(newx, newy, newz), "Loop", "LoopEnd");
 
                 directLine(lastPoint, new Vector3(newx, newy, newz));
                 directLine(getLoopBegin, new Vector3(newx, newy, newz));
@@ -884,7 +884,7 @@ public class BasicLayout : MonoBehaviour
         }
         if (ausgehend > 1)
         {
-            //Ausführung des FolgeFORIKten
+            //Ausführung der Folgeknoten
 
             float xold = x, yold = y;
             float xleft = x;
@@ -1409,12 +1409,12 @@ public class BasicLayout : MonoBehaviour
         {
             if (manipulators3D["PosY"].Value1 != "None")
             {
-                GameObject textViewZLine = (GameObject)Instantiate(Resources.Load(ModelElementFolder + "ViewMinMax"), new Vector3(0f, 0f, 0f), Quaternion.Euler(new Vector3(0f, -90f, 90f)));
-                textViewZLine.transform.position = new Vector3(x - 0.15f, y + 0.08f, z - 0.05f);
-                textViewZLine.name = "View: " + manipulators3D["PosY"].Value1;
-                textViewZLine.transform.parent = clearFolder.transform;
-                textViewZLine.transform.GetChild(1).gameObject.GetComponent<SimpleHelvetica>().Text = "View: " + manipulators3D["PosY"].Value1;
-                textViewZLine.transform.GetChild(1).gameObject.GetComponent<SimpleHelvetica>().Reset();
+                GameObject textViewYLine = (GameObject)Instantiate(Resources.Load(ModelElementFolder + "ViewMinMax"), new Vector3(0f, 0f, 0f), Quaternion.Euler(new Vector3(0f, -90f, 90f)));
+                textViewYLine.transform.position = new Vector3(x - 0.15f, y + 0.08f, z - 0.05f);
+                textViewYLine.name = "View: " + manipulators3D["PosY"].Value1;
+                textViewYLine.transform.parent = clearFolder.transform;
+                textViewYLine.transform.GetChild(1).gameObject.GetComponent<SimpleHelvetica>().Text = "View: " + manipulators3D["PosY"].Value1;
+                textViewYLine.transform.GetChild(1).gameObject.GetComponent<SimpleHelvetica>().Reset();
 
             }
         }
@@ -1457,9 +1457,9 @@ public class BasicLayout : MonoBehaviour
         this.nodes = nodes;
         this.manipulators3D = manipulators3D;
         createFolders();
-        x = 1;
-        y = 0.8f;
-        z = -1.1f;
+        x = xstart;
+        y = ystart;
+        z = zstart;
         Vector3 lastPoint = new Vector3(0, 0, 0);
 
 
@@ -1622,12 +1622,12 @@ public class BasicLayout : MonoBehaviour
         {
             if (manipulators3D["PosY"].Value1 != "None")
             {
-                GameObject textViewZLine = (GameObject)Instantiate(Resources.Load(ModelElementFolder + "ViewMinMax"), new Vector3(0f, 0f, 0f), Quaternion.Euler(new Vector3(0f, -90f, 90f)));
-                textViewZLine.transform.position = new Vector3(x - 0.15f, y + 0.08f, z - 0.05f);
-                textViewZLine.name = "View: " + manipulators3D["PosY"].Value1;
-                textViewZLine.transform.parent = clearFolder.transform;
-                textViewZLine.transform.GetChild(1).gameObject.GetComponent<SimpleHelvetica>().Text = "View: " + manipulators3D["PosY"].Value1;
-                textViewZLine.transform.GetChild(1).gameObject.GetComponent<SimpleHelvetica>().Reset();
+                GameObject textViewYLine = (GameObject)Instantiate(Resources.Load(ModelElementFolder + "ViewMinMax"), new Vector3(0f, 0f, 0f), Quaternion.Euler(new Vector3(0f, -90f, 90f)));
+                textViewYLine.transform.position = new Vector3(x - 0.15f, y + 0.08f, z - 0.05f);
+                textViewYLine.name = "View: " + manipulators3D["PosY"].Value1;
+                textViewYLine.transform.parent = clearFolder.transform;
+                textViewYLine.transform.GetChild(1).gameObject.GetComponent<SimpleHelvetica>().Text = "View: " + manipulators3D["PosY"].Value1;
+                textViewYLine.transform.GetChild(1).gameObject.GetComponent<SimpleHelvetica>().Reset();
 
             }
         }
@@ -1801,10 +1801,10 @@ public class BasicLayout : MonoBehaviour
                     // node's object, so they add no child to currentNodes.
                     for(int k = 0; k < times-1; k++)
                     {
-                        GameObject textViewYLine = (GameObject)Instantiate(Resources.Load( "LoopExe"), new Vector3(0f, 0f, 0f), Quaternion.Euler(new Vector3()));
-                        textViewYLine.transform.position = new Vector3(x, y, z + (float)(k * 0.05));
-                        textViewYLine.name = "Loop"+k;
-                        textViewYLine.transform.parent = vertex.transform;
+                        GameObject loopMarker = (GameObject)Instantiate(Resources.Load( "LoopExe"), new Vector3(0f, 0f, 0f), Quaternion.Euler(new Vector3()));
+                        loopMarker.transform.position = new Vector3(x, y, z + (float)(k * 0.05));
+                        loopMarker.name = "Loop"+k;
+                        loopMarker.transform.parent = vertex.transform;
                        
                     }
                 }
@@ -1825,8 +1825,8 @@ public class BasicLayout : MonoBehaviour
             {
                 // A branch sits 0.1 right of the node before the split, one yabstand above the
                 // highest node since the split opened.
-                x = (float)currentNodes.transform.GetChild(nodes[i].nodesBefore[0] - 1).position.x + 0.1f;
-                z = (float)currentNodes.transform.GetChild(getStart(i, "Parallel") - 1).position.z;
+                x = currentNodes.transform.GetChild(nodes[i].nodesBefore[0] - 1).position.x + 0.1f;
+                z = currentNodes.transform.GetChild(getStart(i, "Parallel") - 1).position.z;
                 if (!aggregatedposY){
                     y = getMax(getStart(i, "Parallel"), i, "y");
                     y += yabstand;
@@ -1842,12 +1842,12 @@ public class BasicLayout : MonoBehaviour
             else if (nodes[i].type == "ParallelJoin")
             {
                 if (!aggregatedposY)
-                    y = (float)currentNodes.transform.GetChild(getStart(i - 1, "Parallel")).position.y;
+                    y = currentNodes.transform.GetChild(getStart(i - 1, "Parallel")).position.y;
                 // A join sits one step right of the rightmost incoming node. Its y comes from the
                 // child at the opening's index, and its z from the child before it.
                 x = getMax(nodes[i].nodesBefore, "x");
                 x += xabstand;
-                z = (float)currentNodes.transform.GetChild(getStart(i - 1, "Parallel") - 1).position.z;
+                z = currentNodes.transform.GetChild(getStart(i - 1, "Parallel") - 1).position.z;
 
                 GameObject vertex = drawVertex(new Vector3(x, y, z), "Parallel", "ParallelJoin");
                 for (int k = 0; nodes[i].nodesBefore.Count > k; k++)
@@ -1875,8 +1875,8 @@ public class BasicLayout : MonoBehaviour
             else if (nodes[i].type == "XORBranch")
             {
                
-                x = (float)currentNodes.transform.GetChild(nodes[i].nodesBefore[0] - 1).position.x + 0.1f;
-                z = (float)currentNodes.transform.GetChild(getStart(i, "XOR") - 1).position.z;
+                x = currentNodes.transform.GetChild(nodes[i].nodesBefore[0] - 1).position.x + 0.1f;
+                z = currentNodes.transform.GetChild(getStart(i, "XOR") - 1).position.z;
                 if (!aggregatedposY)
                 {
                     y = getMax(getStart(i, "XOR"), i, "y");
@@ -1893,10 +1893,10 @@ public class BasicLayout : MonoBehaviour
             {
                
                 if (!aggregatedposY)
-                    y = (float)currentNodes.transform.GetChild(getStart(i - 1, "XOR")).position.y;
+                    y = currentNodes.transform.GetChild(getStart(i - 1, "XOR")).position.y;
                 x = getMax(nodes[i].nodesBefore, "x");
                 x += xabstand;
-                z = (float)currentNodes.transform.GetChild(getStart(i - 1, "XOR") - 1).position.z;
+                z = currentNodes.transform.GetChild(getStart(i - 1, "XOR") - 1).position.z;
 
                 GameObject vertex = drawVertex(new Vector3(x, y, z), "XOR", "XORJoin");
                 for (int k = 0; nodes[i].nodesBefore.Count > k; k++)
@@ -1924,7 +1924,7 @@ public class BasicLayout : MonoBehaviour
             {
 
                 x += xabstand;
-                z = (float)currentNodes.transform.GetChild(getStart(i - 1, "Loop") - 1).position.z;
+                z = currentNodes.transform.GetChild(getStart(i - 1, "Loop") - 1).position.z;
                 GameObject vertex = drawVertex(new Vector3(x, y, z), "Loop", "LoopEnd");
                 drawLine(lastPoint, new Vector3(x, y, z));
                 // The return arc runs from the Loop object to the LoopEnd, with a downward arrow
@@ -2108,38 +2108,38 @@ public class BasicLayout : MonoBehaviour
         return getMax(toCheck, type);
     }
     /// <summary>
-    /// Entries are 1-based positions, so child max[i] − 1 is read. The list must not be empty.
+    /// Entries are 1-based positions, so child positions[i] − 1 is read. The list must not be empty.
     /// </summary>
-    public float getMax(List<int> max, string type)
+    public float getMax(List<int> positions, string type)
     {
-        float maxPosx = 0;
+        float maxPos = 0;
 
         if (type == "x")
         {
-            maxPosx = (float)currentNodes.transform.GetChild(max[0] - 1).position.x;
+            maxPos = currentNodes.transform.GetChild(positions[0] - 1).position.x;
 
         }
-        for (int i = 1; i < max.Count; i++)
+        for (int i = 1; i < positions.Count; i++)
         {
-            if ((float)currentNodes.transform.GetChild(max[i] - 1).position.x > maxPosx)
+            if (currentNodes.transform.GetChild(positions[i] - 1).position.x > maxPos)
             {
-                maxPosx = (float)currentNodes.transform.GetChild(max[i] - 1).position.x;
+                maxPos = currentNodes.transform.GetChild(positions[i] - 1).position.x;
             }
         }
         if (type == "y")
         {
-            maxPosx = (float)currentNodes.transform.GetChild(max[0] - 1).position.y;
+            maxPos = currentNodes.transform.GetChild(positions[0] - 1).position.y;
 
-            for (int i = 1; i < max.Count; i++)
+            for (int i = 1; i < positions.Count; i++)
             {
-                if ((float)currentNodes.transform.GetChild(max[i] - 1).position.y > maxPosx)
+                if (currentNodes.transform.GetChild(positions[i] - 1).position.y > maxPos)
                 {
-                    maxPosx = (float)currentNodes.transform.GetChild(max[i] - 1).position.y;
+                    maxPos = currentNodes.transform.GetChild(positions[i] - 1).position.y;
                 }
             }
         }
 
-        return maxPosx;
+        return maxPos;
 
     }
     /// <summary>

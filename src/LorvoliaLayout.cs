@@ -60,7 +60,7 @@ public class LorvoliaLayout : MonoBehaviour
                         // "rotation" is read without a check whenever "model" is present; the
                         // value is used as degrees about the y axis.
                         float.TryParse(nodes[i].arguments["rotation"], out rotation);
-                        GameObject legonmodel = drawVertex(new Vector3(x, tischhoehe, z), "Lego/" + nodes[i].arguments["model"], nodes[i].id, new Vector3(0, rotation, 0));
+                        drawVertex(new Vector3(x, tischhoehe, z), "Lego/" + nodes[i].arguments["model"], nodes[i].id, new Vector3(0, rotation, 0));
                     }
 
                     // The first placed node gets no incoming line because lastPosition still holds
@@ -300,19 +300,19 @@ public class LorvoliaLayout : MonoBehaviour
     /// </summary>
     public GameObject drawVertex(Vector3 position, string resourceToLoad, string name, Vector3 rotation = new Vector3())
     {
-        GameObject Node2D = (GameObject)Instantiate(Resources.Load(resourceToLoad), new Vector3(0, 0, 0), Quaternion.Euler(rotation));
-        Node2D.transform.position = position;
-        Node2D.name = name;
-        Node2D.transform.parent = Nodesfolder.transform;
-        return Node2D;
+        GameObject vertex = (GameObject)Instantiate(Resources.Load(resourceToLoad), new Vector3(0, 0, 0), Quaternion.Euler(rotation));
+        vertex.transform.position = position;
+        vertex.name = name;
+        vertex.transform.parent = Nodesfolder.transform;
+        return vertex;
     }
     public GameObject drawRole(Vector3 position, string resourceToLoad, string name, Vector3 rotation = new Vector3())
     {
-        GameObject Node2D = (GameObject)Instantiate(Resources.Load(resourceToLoad), new Vector3(0, 0, 0), Quaternion.Euler(rotation));
-        Node2D.transform.position = position;
-        Node2D.name = name;
-        Node2D.transform.parent = RolesFolder.transform;
-        return Node2D;
+        GameObject vertex = (GameObject)Instantiate(Resources.Load(resourceToLoad), new Vector3(0, 0, 0), Quaternion.Euler(rotation));
+        vertex.transform.position = position;
+        vertex.name = name;
+        vertex.transform.parent = RolesFolder.transform;
+        return vertex;
     }
     /// <summary>
     /// Collects the half-open range begin..end-1 and hands it to the list overload, which treats
@@ -330,31 +330,31 @@ public class LorvoliaLayout : MonoBehaviour
     }
     /// <summary>
     /// Indices in the list are 1-based (each is reduced by 1 before GetChild) and must refer to
-    /// already drawn children; an empty list throws on max[0]. The x scan always runs, but for "y"
-    /// the result starts over from the first entry's y and only then the y scan runs.
+    /// already drawn children; an empty list throws on positions[0]. The x scan always runs, but
+    /// for "y" the result starts over from the first entry's y and only then the y scan runs.
     /// </summary>
-    public float getMax(List<int> max, string type)
+    public float getMax(List<int> positions, string type)
     {
         float returnvalue = 0;
         if(type == "x")
         {
-            returnvalue = Nodesfolder.transform.GetChild(max[0] - 1).position.x;
+            returnvalue = Nodesfolder.transform.GetChild(positions[0] - 1).position.x;
         }
-        for (int i = 1; i < max.Count; i++)
+        for (int i = 1; i < positions.Count; i++)
         {
-            if (Nodesfolder.transform.GetChild(max[i] - 1).position.x > returnvalue)
+            if (Nodesfolder.transform.GetChild(positions[i] - 1).position.x > returnvalue)
             {
-                returnvalue = Nodesfolder.transform.GetChild(max[i] - 1).position.x;
+                returnvalue = Nodesfolder.transform.GetChild(positions[i] - 1).position.x;
             }
         }
         if (type == "y")
         {
-            returnvalue = Nodesfolder.transform.GetChild(max[0] - 1).position.y;
-            for (int i = 1; i < max.Count; i++)
+            returnvalue = Nodesfolder.transform.GetChild(positions[0] - 1).position.y;
+            for (int i = 1; i < positions.Count; i++)
             {
-                if (Nodesfolder.transform.GetChild(max[i] - 1).position.y > returnvalue)
+                if (Nodesfolder.transform.GetChild(positions[i] - 1).position.y > returnvalue)
                 {
-                    returnvalue = Nodesfolder.transform.GetChild(max[i] - 1).position.y;
+                    returnvalue = Nodesfolder.transform.GetChild(positions[i] - 1).position.y;
                 }
             }
         }
@@ -814,7 +814,6 @@ public class LorvoliaLayout : MonoBehaviour
             newLane2.transform.parent = EdgesFolder.transform;
             newLane2.transform.localScale = new Vector3(endline2.x - beginLine2.x, linethicknes, linethicknes);
 
-            MeshRenderer mrr = newLane.GetComponent<MeshRenderer>();
             Material newMat = new Material(Shader.Find("Standard"));
             newMat.color = colorline;
             newLane.GetComponent<Renderer>().material = newMat;
