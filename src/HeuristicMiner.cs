@@ -161,7 +161,6 @@ public class HeuristicMiner : MonoBehaviour {
             int SucOut = node.sucessor.Count;
             int PreIn = node.predecessor.Count;
             if (SucOut > 1) {
-                XES_event e = UniqueEvents[node.nodeID];
                 int AND_rise = CountAND(node.nodeID, node.sucessor, false);
                 // AND when all n(n-1)/2 pairs of successors are parallel: with two successors,
                 // one parallel pair.
@@ -245,7 +244,6 @@ public class HeuristicMiner : MonoBehaviour {
             // Joins are handled in the same way as splits, using predecessor lists and incoming
             // counts.
             if (PreIn > 1) {
-                XES_event e = UniqueEvents[node.nodeID];
                 int AND_join = CountAND(node.nodeID, node.predecessor, true);
                 if (AND_join == PreIn * (PreIn - 1) / 2) {
                     edges.AddRange(ANDRelationJoin(node));

@@ -70,7 +70,7 @@ public class Mining : MonoBehaviour
                             // indexer yields null and this line throws; comments are skipped.
                             foreach(XmlNode node_list in node_trace.SelectNodes("*"))
                             {
-                                eventt.strings.Add(((XmlNode)node_list.Attributes["key"]).Value, ((XmlNode)node_list.Attributes["value"]).Value);
+                                eventt.strings.Add(node_list.Attributes["key"].Value, node_list.Attributes["value"].Value);
                             }
                             trace.nodes.Add(eventt);
                         }
@@ -78,7 +78,7 @@ public class Mining : MonoBehaviour
                         {
                             // Any element child that is not an event is read as a key/value
                             // attribute of the trace itself.
-                            trace.strings.Add(((XmlNode)node_trace.Attributes["key"]).Value, ((XmlNode)node_trace.Attributes["value"]).Value);
+                            trace.strings.Add(node_trace.Attributes["key"].Value, node_trace.Attributes["value"].Value);
                         }
                     }
                     traces.Add(trace);

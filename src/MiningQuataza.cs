@@ -200,10 +200,9 @@ public class MiningQuataza  : MonoBehaviour
         //Create Transition node for each Transition in TL
         foreach (var item in tl)
         {
-            string title = "Transition";
             // Each transition is labelled with its event's concept:name; an event without that key
             // throws here.
-            node newNode = new node(title, uniqeID++.ToString(), item.strings["concept:name"], ":post", 0, 0, 0, null);
+            node newNode = new node("Transition", uniqeID++.ToString(), item.strings["concept:name"], ":post", 0, 0, 0, null);
             nodes.Add(newNode);
             transitiondict.Add(item, newNode);
         }
@@ -211,11 +210,10 @@ public class MiningQuataza  : MonoBehaviour
         int i1 = 1;
         foreach (var pair in pairs)
         {
-            string title = "Place";
             // Places are numbered from 1 in pair order. Edges run from each transition in A into
             // the place and from the place to each transition in B. The place node itself is never
             // added to nodes.
-            node place = new node(title, uniqeID++.ToString(), i1.ToString(), ":post", 0, 0, 0, null);
+            node place = new node("Place", uniqeID++.ToString(), i1.ToString(), ":post", 0, 0, 0, null);
             foreach (var fromPlaceToTransition in pair.A)
             {
                 edges.Add(new edge(transitiondict[fromPlaceToTransition], place));
@@ -232,12 +230,10 @@ public class MiningQuataza  : MonoBehaviour
         //Create start- and end-Place
         node startPlace, endPlace;
 
-        string title2 = "Place";
         // START and END get ids after all transitions and places. Unlike the pair places, they are
         // added to nodes: the layout starts its walk at START and looks for END.
-        startPlace = new node(title2, uniqeID++.ToString(), "START", ":post", 0, 0, 0, null);
-        string title3 = "Place";
-        endPlace = new node(title3, uniqeID++.ToString(), "END", ":post", 0, 0, 0, null);
+        startPlace = new node("Place", uniqeID++.ToString(), "START", ":post", 0, 0, 0, null);
+        endPlace = new node("Place", uniqeID++.ToString(), "END", ":post", 0, 0, 0, null);
         nodes.Add(startPlace);
         nodes.Add(endPlace);
 
@@ -343,12 +339,10 @@ public class MiningQuataza  : MonoBehaviour
             {
                 for (int i2 = 0; i2 < traces[i].nodes.Count; i2 ++)          // create a place and a transition for every event before connecting them
                 {
-                    string title2 = "Place";
-                    node newPlace = new node(title2, uniqeID++.ToString(), "", ":post", nodebefore++, 0, 0, null);
+                    node newPlace = new node("Place", uniqeID++.ToString(), "", ":post", nodebefore++, 0, 0, null);
                     nodes.Add(newPlace);
 
-                    string title = "Transition";
-                    node newNode = new node(title, uniqeID++.ToString(), traces[i].nodes[i2].strings["concept:name"], ":post", nodebefore++, 0, 0, null);
+                    node newNode = new node("Transition", uniqeID++.ToString(), traces[i].nodes[i2].strings["concept:name"], ":post", nodebefore++, 0, 0, null);
                     nodes.Add(newNode);
                 }
             }
