@@ -238,10 +238,10 @@ public class Menu_Signavio : MonoBehaviour
     // Liest den Text (input user id) des UserID Textfelds ein
     public void setUserID()
     {
-        Debug.Log(userIDObject.GetComponent<Text>().text.ToString());
+        Debug.Log(userIDObject.GetComponent<Text>().text);
         // int.Parse throws on empty or non-numeric input. In that case userID keeps its previous
         // value and stays 0 until a valid number is entered.
-        userID = int.Parse(userIDObject.GetComponent<Text>().text.ToString());
+        userID = int.Parse(userIDObject.GetComponent<Text>().text);
     }
 
     // startet die aktivierte Gruppe (Button OnClick())
@@ -343,7 +343,7 @@ public class Menu_Signavio : MonoBehaviour
             {
                 // The selected index comes from child 1 of the question, while the option text
                 // comes from answerObject; both are expected to be the same Dropdown.
-                answer = current.GetComponent<question>().answerObject.GetComponent<Dropdown>().options[current.transform.GetChild(1).GetComponent<Dropdown>().value].text; ;
+                answer = current.GetComponent<question>().answerObject.GetComponent<Dropdown>().options[current.transform.GetChild(1).GetComponent<Dropdown>().value].text;
                 // The key uses the position before the increment below.
                 solution = antworten[activeChild, frageID];
             }

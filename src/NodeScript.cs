@@ -43,7 +43,7 @@ public class NodeScript : MonoBehaviour
             Vector3 pos = transform.position;
             pos.y += 0.05f;
             // Rotated 180 degrees about Y so the text faces back toward the viewer.
-            GameObject toInsert = Instantiate(Resources.Load("Text_Nein"), pos, Quaternion.Euler(new Vector3(0, 180, 0))) as GameObject;
+            Instantiate(Resources.Load("Text_Nein"), pos, Quaternion.Euler(new Vector3(0, 180, 0)));
         }
     }
 }

@@ -82,12 +82,12 @@ public class VizStyle : MonoBehaviour
     {
       if (Input.GetKeyDown(KeyCode.K))
       {
-        var x = Nodesfolder.transform.Find("Instance 1/Nodes/START");
-        var y = Nodesfolder.transform.Find("Instance 1/Nodes/END");
-        Debug.Log(x.position.x + " und " + y.position.x);
+        var start = Nodesfolder.transform.Find("Instance 1/Nodes/START");
+        var end = Nodesfolder.transform.Find("Instance 1/Nodes/END");
+        Debug.Log(start.position.x + " und " + end.position.x);
         // Circumference is the START-to-END span plus 1. For example, START at 0 and END at 30
         // give u = 31 and radius ≈ 4.93.
-        var u = 1f + y.position.x - x.position.x;
+        var u = 1f + end.position.x - start.position.x;
         var radius = u / (2*Mathf.PI);
         Debug.Log(u + " u und r " + radius);
         // Moves the circle back by its radius so its near edge sits on the graph's line.
@@ -95,17 +95,17 @@ public class VizStyle : MonoBehaviour
 
         foreach (Transform individualnodefolder in Nodesfolder.transform.Find("Instance 1/Nodes"))
         {
-          if (individualnodefolder.position.z > x.position.z)
+          if (individualnodefolder.position.z > start.position.z)
           {
-            var v = individualnodefolder.position.z - x.position.z;
+            var v = individualnodefolder.position.z - start.position.z;
             var faktor = radius + v / radius;
-            individualnodefolder.transform.position = individualnodefolder.transform.position + new Vector3((individualnodefolder.position.x - x.position.x) * faktor, 0f, 0f);
+            individualnodefolder.transform.position = individualnodefolder.transform.position + new Vector3((individualnodefolder.position.x - start.position.x) * faktor, 0f, 0f);
           }
         }
         // All three coroutines share one duration, so the slide by u matches exactly one full
         // rotation.
         StartCoroutine(Rotate(5f));
-        StartCoroutine(CheckNodes(5f, x.position.x));
+        StartCoroutine(CheckNodes(5f, start.position.x));
         StartCoroutine(MoveNodes(5f, u));
       }
 

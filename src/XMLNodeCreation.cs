@@ -61,19 +61,19 @@ public class XMLNodeCreation : MonoBehaviour
 
     public static XmlNode createTiming()
     {
-        var markerParams = createElement("_timing");
-        createElementAppendIt(ref markerParams, "_timing_min");
-        createElementAppendIt(ref markerParams, "_timing_max");
-        createElementAppendIt(ref markerParams, "_timing_avg");
-        return markerParams;
+        var markerTiming = createElement("_timing");
+        createElementAppendIt(ref markerTiming, "_timing_min");
+        createElementAppendIt(ref markerTiming, "_timing_max");
+        createElementAppendIt(ref markerTiming, "_timing_avg");
+        return markerTiming;
     }
 
     public static XmlNode createNotes()
     {
-        var markerParams = createElement("_notes");
-        createElementAppendIt(ref markerParams, "_notes_general");
-        createElementAppendIt(ref markerParams, "_notesAttachements");
-        return markerParams;
+        var markerNotes = createElement("_notes");
+        createElementAppendIt(ref markerNotes, "_notes_general");
+        createElementAppendIt(ref markerNotes, "_notesAttachements");
+        return markerNotes;
     }
 
 
